@@ -2204,18 +2204,18 @@ namespace xul_engine
                                 // Any other value, or no TYPE at all, raises INVALID_VALUE_TYPE.
                                 switch (type)
                                 {
-                                    case "STRING": edtBox.ValueType = CustomTextBox.CCustomTextBox.valueTypes.STRINGTYPE;
+                                    case "STRING": edtBox.ValueType = CustomTextBox.CCustomTextBox.valueTypes._STRING;
                                         break;
-                                    case "INT": edtBox.ValueType = CustomTextBox.CCustomTextBox.valueTypes.INTEGER;
+                                    case "INT": edtBox.ValueType = CustomTextBox.CCustomTextBox.valueTypes._INT;
                                         break;
-                                    case "FLOAT": edtBox.ValueType = CustomTextBox.CCustomTextBox.valueTypes.FLOAT;
+                                    case "FLOAT": edtBox.ValueType = CustomTextBox.CCustomTextBox.valueTypes._FLOAT;
                                         break;
-                                    case "HEX": edtBox.ValueType = CustomTextBox.CCustomTextBox.valueTypes.HEX;
+                                    case "HEX": edtBox.ValueType = CustomTextBox.CCustomTextBox.valueTypes._HEX;
                                         break;
-                                    case "OCTAL": edtBox.ValueType = CustomTextBox.CCustomTextBox.valueTypes.OCTAL;
+                                    case "OCTAL": edtBox.ValueType = CustomTextBox.CCustomTextBox.valueTypes._OCTAL;
                                         break;
-                                    default: custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INVALID_VALUE_TYPE, this.GetType().ToString(), "HandleGrid", Environment.StackTrace.ToString());
-                                        throw exc;
+                                    default: custom_exception.CCustomException typeExc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INVALID_VALUE_TYPE, this.GetType().ToString(), "HandleGrid", Environment.StackTrace.ToString());
+                                        throw typeExc;
                                 }
 
                                 if (position == true)
