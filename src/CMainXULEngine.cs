@@ -1216,6 +1216,7 @@ namespace xul_engine
                         if (expert.GetAttribute("PARENT_NODE") != null && expert.GetAttribute("LAYOUT") != null && expert.GetAttribute("TREE_NODE") != null)
                         {
                             parentNodeName = expert.GetAttribute("PARENT_NODE").ToString();
+                            this.parentNode = parentNodeName;
                             // An empty PARENT_NODE marks the root. If several nodes have an empty
                             // parent, rootNode ends up as the last one read.
                             if (parentNodeName == string.Empty)
@@ -1269,7 +1270,7 @@ namespace xul_engine
                                 case "XULHBOX":
                                     CXULHBox tempH = new CXULHBox(isRight2Left);
                                     cpanel = HandleHBox(ref expert, ref tempH);
-                                    for (int i = this.templatePanel.Controls.Count - 1; i > 0; i--)
+                                    for (int i = cpanel.Controls.Count - 1; i >= 0; i--)
                                     {
                                         if (cpanel.Controls[i].Name.EndsWith("TOPIC") == false)
                                             break;
@@ -1412,9 +1413,9 @@ namespace xul_engine
 
                 if (tempVBox.panel.vBoxCount == 0 && tempVBox.panel.hBoxCount == 0)
                 {
-                    // A box left with a single TOPIC control is emptied when that control has a
-                    // Tag, and LocationY is wound back by the topic's height. With Tag "Label" the
-                    // height is taken off a second time.
+                    // A box left with a single TOPIC control is emptied, and the topic's search
+                    // entry removed, when that control has a Tag, and LocationY is wound back by
+                    // the topic's height. With Tag "Label" the height is taken off a second time.
                     if (tempVBox.panel.Controls.Count == 1 && tempVBox.panel.Controls[0].Name.EndsWith("TOPIC"))
                     {
 
@@ -1422,6 +1423,7 @@ namespace xul_engine
 
                         if (tempVBox.panel.Controls[0].Tag != null)
                         {
+                            this.RemoveSearchXmlElement(tempVBox.panel.Controls[0].Name);
                             if (tempVBox.panel.Controls[0].Tag.Equals("Label"))
                             {
                                 tempVBox.panel.LocationY = tempVBox.panel.LocationY - tempVBox.panel.Controls[0].Height;
@@ -1508,8 +1510,6 @@ namespace xul_engine
 
                     CXULVBox newPanel = new CXULVBox(isRight2Left);
 
-                    newPanel.panel.vBoxCount = newPanel.panel.vBoxCount + 1;
-
                     newPanel.panel = HandleVBox(ref expert, ref newPanel, ref VBox);
 
                     if (tempVBox.panel.vBoxCount > 0)
@@ -1527,11 +1527,8 @@ namespace xul_engine
                         this.ProcessPanels(ref tempVBox.panel, false);
                     }
 
-                    if (newPanel.panel.vBoxCount > 0)
-                    {
-                        expert.Read();
-                    }
-                    VBox = false;
+                    expert.Read();
+                    VBox = true;
                     tempVBox.panel = HandleVBox(ref expert, ref tempVBox, ref VBox);
                     return tempVBox.panel;
                 }
@@ -1569,7 +1566,7 @@ namespace xul_engine
                 }
 
                 expert.Read();
-                VBox = false;
+                VBox = true;
                 tempVBox.panel = HandleVBox(ref expert, ref tempVBox, ref VBox);
                 return tempVBox.panel;
             }
@@ -1617,7 +1614,7 @@ namespace xul_engine
                     return tempVBox.panel;
                 }
 
-                VBox = false;
+                VBox = true;
                 tempVBox.panel = HandleVBox(ref expert, ref tempVBox, ref VBox);
                 return tempVBox.panel;
 
@@ -1814,8 +1811,8 @@ namespace xul_engine
             }
             else if (expert.Name.Equals("XULGRID"))
             {
-                expert.Read();
                 tempHBox.panel = HandleGrid(ref expert, ref tempHBox.panel);
+                tempHBox.panel = HandleHBox(ref expert, ref tempHBox);
                 return tempHBox.panel;
             }
             else if (expert.Name.Equals("GROUPBOX"))
@@ -1851,7 +1848,8 @@ namespace xul_engine
 
                 tempHBox.panel.Controls.Add(groupBox);
                 tempHBox.panel.LocationX = tempHBox.panel.LocationX + groupBox.Width + 10;
-                
+                expert.Read();
+                tempHBox.panel = HandleHBox(ref expert, ref tempHBox);
             }
             return tempHBox.panel;
 
@@ -2014,6 +2012,7 @@ namespace xul_engine
                         else if (!applicable.Equals("ALWAYS"))
                         {
                             expert.Skip();
+                            panel = HandleGrid(ref expert, ref panel);
                             return panel;
                         }
 
@@ -2540,33 +2539,34 @@ namespace xul_engine
 
                     // For APPLICABLE="CP" the availability type is derived from the tree node
                     // name: a name starting with ANLGCONV gives "Analog", one starting with
-                    // DGTLCONV gives "Digital", and any other gives "NA". The derived value
-                    // replaces this.type for the rest of this control.
+                    // DGTLCONV gives "Digital", and any other gives "NA". The derived value is
+                    // used only for the availability lookup; the control keeps its TYPE.
                     if (this.applicable.Equals("CP"))
                     {
+                        string availabilityType;
                         if (treeName.StartsWith("ANLGCONV"))
                         {
-                            this.type = "Analog";
+                            availabilityType = "Analog";
                         }
                         else if (treeName.StartsWith("DGTLCONV"))
                         {
-                            this.type = "Digital";
+                            availabilityType = "Digital";
                         }
                         else
                         {
-                            this.type = "NA";
+                            availabilityType = "NA";
                         }
                         // For a label, availability is checked for the field it labels, with the
                         // four-character LBL_ prefix removed.
                         if (tag.StartsWith("LBL_"))
                         {
-                            if (false == this.RetrieveAvailabilityFromCP(tag.Remove(0, 4), this.type))
+                            if (false == this.RetrieveAvailabilityFromCP(tag.Remove(0, 4), availabilityType))
                             {
                                 expert.Skip();
                                 return;
                             }
                         }
-                        else if (false == this.RetrieveAvailabilityFromCP(tag, this.type))
+                        else if (false == this.RetrieveAvailabilityFromCP(tag, availabilityType))
                         {
                             expert.Skip();
                             return;
@@ -2887,7 +2887,7 @@ namespace xul_engine
 
                     case "EditBox":
                         this.CreateSearchXML("EditBox", text, tag, string.Empty);
-                        this.xulCtrlCreate.CreateEditBox(ref panel, ref allPanelsControls, label, text, tag, isRight2Left, controlWidth, controlHeight, labelWidth, labelHeight, tabOrder, type, length, this.decimalValue, this.isNegativeSign, this.enabled, spacerValue,isHorizontal,cut,copy,paste,delete,undo,labelTextAlignment,hasBorder,edtBoxEditable,multiLine,isUpperCaseOnly,wildCharacter);
+                        this.xulCtrlCreate.CreateEditBox(ref panel, ref allPanelsControls, label, text, tag, isRight2Left, controlWidth, controlHeight, labelWidth, labelHeight, tabOrder, type, length, this.decimalValue, this.isNegativeSign, this.enabled, spacerValue,isHorizontal,cut,copy,paste,delete,undo,labelTextAlignment,hasBorder,isReadOnly,multiLine,isUpperCaseOnly,wildCharacter);
                         break;
 
                     case "RxTxSpinEdit":
