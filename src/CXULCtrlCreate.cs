@@ -1207,8 +1207,6 @@ namespace xul_engine
                         lblTop.TextAlign = ContentAlignment.MiddleCenter;
                     }
                     
-                    Graphics g = panel.CreateGraphics();
-                    g.MeasureString("W", panel.Font);
                     
                     // Anchored left and right in both branches, so the grid width follows the
                     // panel whether or not it has a caption.
