@@ -185,6 +185,8 @@ namespace xul_engine
                 key = string.Empty;
                 iv = string.Empty;
                 searchXMLDoc = null;
+                // Without an install path, the files are read from the working folder.
+                installPath = System.IO.Directory.GetCurrentDirectory();
 
                 // key and iv are empty in this constructor, so CreateDocument reads the controls
                 // file as plain XML.
@@ -610,6 +612,7 @@ namespace xul_engine
                 }
 
                 CtrlCreation(currentView, isRight2Left, expert);
+                expert.Close();
             }
             catch (custom_exception.CCustomException exc)
             {
@@ -890,6 +893,7 @@ namespace xul_engine
                 // must be a non-null document.
                 LoadXML(installPath + "\\expert_view.lmx", ref expert);
                 xml.Load(expert);
+                expert.Close();
             }
             catch (custom_exception.CCustomException exc)
             {
@@ -1039,6 +1043,7 @@ namespace xul_engine
                 reader.XmlResolver = null;
 
                 currentViewDoc.Load(reader);
+                reader.Close();
 
                 if (currentViewDoc == null)
                 {
@@ -1724,7 +1729,7 @@ namespace xul_engine
                 }
                 expert.Read();
                 tempHBox.panel = HandleHBox(ref expert, ref tempHBox);
-
+                return tempHBox.panel;
             }
             if (expert.NodeType == XmlNodeType.Element && expert.Name.Equals("XULHBOX"))
             {
@@ -3328,7 +3333,7 @@ namespace xul_engine
                         {
                             tempLabelControlContainer = (CLabelControlContainer)allPanelsControls[i];
                             this.panelWidth = this.panelWidth + tempLabelControlContainer.labelControlContainerLabel.Width + tempLabelControlContainer.labelControlContainerControl.Width;
-                            this.panelHeight = tempLabelControlContainer.labelControlContainerLabel.Height > tempLabelControlContainer.labelControlContainerControl.Height ? tempLabelControlContainer.labelControlContainerLabel.Height : tempLabelControlContainer.labelControlContainerControl.Height;
+                            this.panelHeight = Math.Max(this.panelHeight, tempLabelControlContainer.labelControlContainerLabel.Height > tempLabelControlContainer.labelControlContainerControl.Height ? tempLabelControlContainer.labelControlContainerLabel.Height : tempLabelControlContainer.labelControlContainerControl.Height);
                         }
                         else if (allPanelsControls[i].GetType().FullName.Equals("xul_engine.CCtrlContainer"))
                         {
@@ -3963,6 +3968,7 @@ namespace xul_engine
                         }
                     }
                 }
+                customView.Close();
                 return this.customTreeViewNodes;
             }
             return this.customTreeViewNodes;
@@ -4075,7 +4081,10 @@ namespace xul_engine
                     this.SetSearchXMLAttributes(tempText, temPreserve, gridCtrlName);
                     break;
 
+                // The upper-cased text holds no lower-case "lt;" or "gt;" but those of the
+                // entities made above, so only the other ampersands are escaped.
                 default: temPreserve = temPreserve.Replace("&", "&amp;");
+                    tempText = tempText.Replace("&", "&amp;").Replace("&amp;lt;", "&lt;").Replace("&amp;gt;", "&gt;");
                     this.SetSearchXMLAttributes(tempText, temPreserve, gridCtrlName);
                     break;
             }

@@ -113,6 +113,7 @@ namespace xul_engine
                     lbl.Tag = "TITLE";                                   
                     tempPanel.Name = "TITLE";
                     lbl.Name = fieldId;
+                    lbl.Text = text;
                     lbl.BackColor = Color.FromArgb(0, 170, 240);
                     lbl.ForeColor = Color.White;
 

@@ -86,6 +86,18 @@ public class EngineTests
         Assert.Contains("SERIAL_NUMBER", ids);
         Assert.Contains("CH_NAME", ids);
         Assert.Empty(ids.Intersect(new[] { "GENERAL_TOPIC", "LOGO", "NETWORK" }));
+        // Without an install path the controls file is read from the working folder.
+        string working = Environment.CurrentDirectory;
+        try
+        {
+            Environment.CurrentDirectory = Install;
+            new CMainXULEngine().GetControlIDs("NETWORK", ref ids);
+        }
+        finally
+        {
+            Environment.CurrentDirectory = working;
+        }
+        Assert.Equal(new[] { "PORT", "DHCP", "CONNECT_BTN" }, ids);
     }
 
     [Fact]
@@ -111,6 +123,9 @@ public class EngineTests
         Assert.Empty(root.Controls.Find("SERIAL_NUMBER", true));
         // The image of a SRC="CP" picture is the resource that the controller names.
         Assert.Equal(new Size(64, 32), ((PictureBox)Find(Paint(engine, "ANLGCONV_INPUT"), "INPUT_DIAGRAM_ICON")).Image.Size);
+        // A title shows its caption.
+        string titled = Layout(Node("DEVICE", "", "XULVBOX", C("DEVICE_INFO", "Label", "HEADER='TITLE' APPLICABLE='ALWAYS'"), C("DEVICE_NAME", "EditBox")) + "</DEVICE>", "DEVICE_NAME");
+        Assert.Equal("Settings of the device", Find(Paint(Build(titled), "DEVICE"), "LBL_DEVICE_INFO").Text);
     }
 
     [Fact]
@@ -319,5 +334,9 @@ public class EngineTests
         Assert.Equal("DEVICE", port.GetAttribute("PARENT_NODE"));
         Assert.Equal("Port", port.GetAttribute("FIELD_NAME"));
         Assert.Null(search.SelectSingleNode("//SEARCH_XML[@FIELD_ID='SERIAL_NUMBER']"));
+        // A caption with an ampersand is indexed as written.
+        Build(Layout(Node("DEVICE", "", "XULVBOX", C("APPLY_BTN", "EditBox")) + "</DEVICE>", "APPLY_BTN")).GetCurrentViewControlXML(ref index);
+        search.LoadXml(index);
+        Assert.Equal("&APPLY", search.SelectSingleNode("//SEARCH_XML[@FIELD_ID='APPLY_BTN']").InnerText);
     }
 }
