@@ -196,8 +196,7 @@ namespace xul_engine
                     || gridControls == null || templatePanel == null || structGridControls == null || controls == null || tempNodes == null
                     || subFieldIds == null)
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INITIALIZATION_FAILED, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INITIALIZATION_FAILED, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace.ToString());
                 }
 
                 // The fallback fonts apply only when no valid values are in place, so values set
@@ -242,8 +241,7 @@ namespace xul_engine
                 // Only the empty string is refused here. A null path passes this test.
                 if (installationPath == string.Empty)
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace.ToString());
                 }
 
                 installPath = installationPath;
@@ -327,8 +325,7 @@ namespace xul_engine
                     || gridControls == null || templatePanel == null || structGridControls == null || controls == null || tempNodes == null
                     || subFieldIds == null)
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INITIALIZATION_FAILED, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INITIALIZATION_FAILED, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace.ToString());
                 }
 
                 if (FONT_FAMILY == null || FONT_SIZE <= 0 || TOPIC_FONT_SIZE <= 0 || TITLE_FONT_SIZE <= 0)
@@ -437,16 +434,14 @@ namespace xul_engine
                     || gridControls == null || templatePanel == null || structGridControls == null || tempNodes == null
                     || subFieldIds == null || controls == null)
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INITIALIZATION_FAILED, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INITIALIZATION_FAILED, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace.ToString());
                 }
 
                 // The path is checked and assigned before CreateDocument below, which reads
                 // controls.lmx from it.
                 if (installationPath == string.Empty)
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace.ToString());
                 }
                 installPath = installationPath;
                 controller = iController;
@@ -466,8 +461,7 @@ namespace xul_engine
                 // captions and sizes, and controlsFile for GetControlIDs.
                 if (controller == null || resouceManager == null || controlsFile == null)
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INITIALIZATION_FAILED, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INITIALIZATION_FAILED, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace.ToString());
                 }
             }
             catch (custom_exception.CCustomException exc)
@@ -514,8 +508,7 @@ namespace xul_engine
                 // for the controller's availability and image lookups.
                 if (currentView == null || currentViewXML == null || resource == null)
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "XULEngineInit", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "XULEngineInit", Environment.StackTrace.ToString());
                 }
 
                 handle2Database = handleToDatabase;
@@ -576,20 +569,17 @@ namespace xul_engine
                 {
                     if (currentView.Equals("Basic_View") == true || currentView.Equals("Expert_View") == true)
                     {
-                        custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CONTROL_FILE_NOT_FOUND, this.GetType().ToString(), "XULEngineInit", Environment.StackTrace.ToString());
-                        throw exc;
+                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CONTROL_FILE_NOT_FOUND, this.GetType().ToString(), "XULEngineInit", Environment.StackTrace.ToString());
                     }
                     else
                     {
-                        custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CUSTOM_FILE_NOT_FOUND, this.GetType().ToString(), "XULEngineInit", Environment.StackTrace.ToString());
-                        throw exc;
+                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CUSTOM_FILE_NOT_FOUND, this.GetType().ToString(), "XULEngineInit", Environment.StackTrace.ToString());
                     }
                 }
 
                 if (System.IO.File.Exists(installPath + "\\controls.lmx") == false)
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CONTROL_FILE_NOT_FOUND, this.GetType().ToString(), "XULEngineInit", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CONTROL_FILE_NOT_FOUND, this.GetType().ToString(), "XULEngineInit", Environment.StackTrace.ToString());
                 }
 
                 // MoveToContent skips the declaration and any comments, so the reader stands on
@@ -607,8 +597,7 @@ namespace xul_engine
                 int templateVersion = System.Convert.ToInt32(root.GetAttribute("TEMPLATEVERSION"));
                 if (templateVersion > 1)
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_VIEW_INVALID, this.GetType().ToString(), "XULEngineInit", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_VIEW_INVALID, this.GetType().ToString(), "XULEngineInit", Environment.StackTrace.ToString());
                 }
 
                 CtrlCreation(currentView, isRight2Left, expert);
@@ -673,8 +662,7 @@ namespace xul_engine
         {
             if (currentTreeNode == null || panel == null)
             {
-                custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "PaintPanel", Environment.StackTrace.ToString());
-                throw exc;
+                throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "PaintPanel", Environment.StackTrace.ToString());
             }
 
             try
@@ -695,8 +683,7 @@ namespace xul_engine
                 // unchanged and no error. Any other panel type raises PANEL_NOT_FOUND.
                 if (panel.GetType().FullName != "panel_template.CPanelTemplate")
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_PANEL_NOT_FOUND, this.GetType().ToString(), "PaintPanel", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_PANEL_NOT_FOUND, this.GetType().ToString(), "PaintPanel", Environment.StackTrace.ToString());
                 }
 
 
@@ -728,8 +715,7 @@ namespace xul_engine
             {
                 if (currentTreeNode == null)
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "GetProgrammableIDs", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "GetProgrammableIDs", Environment.StackTrace.ToString());
                 }
 
                 // IDs come from the last build: fields that passed the APPLICABLE check, whether
@@ -762,8 +748,7 @@ namespace xul_engine
             {
                 if (fieldId == null || list == null)
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "GetGridControls", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "GetGridControls", Environment.StackTrace.ToString());
                 }
 
                 // Grids are keyed by their header's FIELD_ID, with the LBL_ prefix when the header
@@ -779,8 +764,7 @@ namespace xul_engine
                 }
                 if (list == null)
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_GRIDCONTROLS_NOT_FOUND, this.GetType().ToString(), "GetGridControls", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_GRIDCONTROLS_NOT_FOUND, this.GetType().ToString(), "GetGridControls", Environment.StackTrace.ToString());
                 }
 
             }
@@ -833,8 +817,7 @@ namespace xul_engine
             {
                 if (currentTreeNode == null)
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "GetControlIDs", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "GetControlIDs", Environment.StackTrace.ToString());
                 }
 
                 // Unlike GetProgrammableIDs, this reads controlsFile, which lists every field in
@@ -918,8 +901,7 @@ namespace xul_engine
         {
             if (currentTreeNode == null)
             {
-                custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "IsValidNode", Environment.StackTrace.ToString());
-                throw exc;
+                throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "IsValidNode", Environment.StackTrace.ToString());
             }
             try
             {
@@ -984,8 +966,7 @@ namespace xul_engine
                     doc = new System.Xml.XmlTextReader(new System.IO.StringReader(xmlBuffer));
                     if (doc == null)
                     {
-                        custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException(Convert.ToUInt32((custom_exception.CCustomException.HRESULT)errorCodes.xulENGINE_INVALID_XML_FILE), this.GetType().ToString(), "LoadXML", Environment.StackTrace.ToString());
-                        throw exc;
+                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INVALID_XML_FILE, this.GetType().ToString(), "LoadXML", Environment.StackTrace.ToString());
                     }
                     // With XmlResolver set to null, the reader does not fetch external DTDs or
                     // entities referenced by the file.
@@ -997,8 +978,7 @@ namespace xul_engine
                     doc = new System.Xml.XmlTextReader(file);
                     if (doc == null)
                     {
-                        custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException(Convert.ToUInt32((custom_exception.CCustomException.HRESULT)errorCodes.xulENGINE_INVALID_XML_FILE), this.GetType().ToString(), "LoadXML", Environment.StackTrace.ToString());
-                        throw exc;
+                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INVALID_XML_FILE, this.GetType().ToString(), "LoadXML", Environment.StackTrace.ToString());
                     }
                     doc.XmlResolver = null;
                 }
@@ -1047,8 +1027,7 @@ namespace xul_engine
 
                 if (currentViewDoc == null)
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException(Convert.ToUInt32((custom_exception.CCustomException.HRESULT)errorCodes.xulENGINE_CURRENT_VIEW_FILE), this.GetType().ToString(), "LoadDoc", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CURRENT_VIEW_FILE, this.GetType().ToString(), "LoadDoc", Environment.StackTrace.ToString());
                 }
             }
             catch (custom_exception.CCustomException exc)
@@ -1095,8 +1074,7 @@ namespace xul_engine
                         System.Int32 templateVersion = Convert.ToInt32(expert.GetAttribute("TEMPLATEVERSION"));
                         if (templateVersion > 1)
                         {
-                            custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_TEMPLATE_VERSION_INVALID, this.GetType().ToString(), "CtrlCreation", Environment.StackTrace.ToString());
-                            throw exc;
+                            throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_TEMPLATE_VERSION_INVALID, this.GetType().ToString(), "CtrlCreation", Environment.StackTrace.ToString());
                         }
 
                     }
@@ -1116,14 +1094,12 @@ namespace xul_engine
                     }
                     else
                     {
-                        custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "CtrlCreation", Environment.StackTrace.ToString());
-                        throw exc;
+                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "CtrlCreation", Environment.StackTrace.ToString());
                     }
                 }
                 else
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "CtrlCreation", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "CtrlCreation", Environment.StackTrace.ToString());
                 }
             }
             catch (custom_exception.CCustomException exc)
@@ -1244,8 +1220,7 @@ namespace xul_engine
                         }
                         else
                         {
-                            custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "Process", Environment.StackTrace.ToString());
-                            throw exc;
+                            throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "Process", Environment.StackTrace.ToString());
                         }
 
                         // The element right after a tree node's start tag must be a box that
@@ -1287,15 +1262,13 @@ namespace xul_engine
                         }
                         else
                         {
-                            custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "Process", Environment.StackTrace.ToString());
-                            throw exc;
+                            throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "Process", Environment.StackTrace.ToString());
                         }
 
                     }
                     else
                     {
-                        custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "Process", Environment.StackTrace.ToString());
-                        throw exc;
+                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "Process", Environment.StackTrace.ToString());
                     }
                 }
                 else if (expert.Name == name && expert.NodeType == XmlNodeType.EndElement && expert.Name == treeNodeName)
@@ -2081,8 +2054,7 @@ namespace xul_engine
                                 }
                                 else
                                 {
-                                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "HandleGrid", Environment.StackTrace.ToString());
-                                    throw exc;
+                                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "HandleGrid", Environment.StackTrace.ToString());
                                 }
                             }
                         }
@@ -2218,8 +2190,7 @@ namespace xul_engine
                                         break;
                                     case "OCTAL": edtBox.ValueType = CustomTextBox.CCustomTextBox.valueTypes._OCTAL;
                                         break;
-                                    default: custom_exception.CCustomException typeExc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INVALID_VALUE_TYPE, this.GetType().ToString(), "HandleGrid", Environment.StackTrace.ToString());
-                                        throw typeExc;
+                                    default: throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INVALID_VALUE_TYPE, this.GetType().ToString(), "HandleGrid", Environment.StackTrace.ToString());
                                 }
 
                                 if (position == true)
@@ -2322,8 +2293,7 @@ namespace xul_engine
 
                             // An unknown control kind in a grid raises
                             // GRID_CONTROL_CREATION_FAILED.
-                            default: custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_GRID_CONTROL_CREATION_FAILED, this.GetType().ToString(), "HandleGrid", Environment.StackTrace.ToString());
-                                throw exc;
+                            default: throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_GRID_CONTROL_CREATION_FAILED, this.GetType().ToString(), "HandleGrid", Environment.StackTrace.ToString());
 
 
                         }
@@ -2483,8 +2453,7 @@ namespace xul_engine
                 }
                 else
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "HandleControl", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "HandleControl", Environment.StackTrace.ToString());
                 }
                 int controlType = expert.Depth;
 
@@ -2509,8 +2478,7 @@ namespace xul_engine
                     }
                     else
                     {
-                        custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "HandleControl", Environment.StackTrace.ToString());
-                        throw exc;
+                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "HandleControl", Environment.StackTrace.ToString());
                     }
 
                     if (expert.GetAttribute("TYPE") != null)
@@ -2526,8 +2494,7 @@ namespace xul_engine
                             }
                             else
                             {
-                                custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "HandleControl", Environment.StackTrace.ToString());
-                                throw exc;
+                                throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "HandleControl", Environment.StackTrace.ToString());
                             }
 
                         }
@@ -2814,8 +2781,7 @@ namespace xul_engine
                 }
                 else
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "HandleControl", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "HandleControl", Environment.StackTrace.ToString());
                 }
 
                 // Caption and sizes come from the resources for every control except tags ending
@@ -2842,8 +2808,7 @@ namespace xul_engine
                     }
                     else
                     {
-                        custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_RESOURCETEXT_NOT_FOUND, this.GetType().ToString(), "HandleControl", Environment.StackTrace.ToString());
-                        throw exc;
+                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_RESOURCETEXT_NOT_FOUND, this.GetType().ToString(), "HandleControl", Environment.StackTrace.ToString());
                     }
 
 
@@ -2954,8 +2919,7 @@ namespace xul_engine
                         this.xulCtrlCreate.CreateSliderEdit(ref panel, ref allPanelsControls, tag, label, text, isRight2Left, controlWidth, controlHeight, labelWidth, labelHeight, tabOrder, type, length, decimalValue, spacerValue, isHorizontal, labelTextAlignment);
                         break;
                     default:
-                        custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_CONTROL_CREATION_FAILED, this.GetType().ToString(), "HandleControl", Environment.StackTrace.ToString());
-                        throw exc;
+                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_CONTROL_CREATION_FAILED, this.GetType().ToString(), "HandleControl", Environment.StackTrace.ToString());
 
                 }
             }
@@ -3457,8 +3421,7 @@ namespace xul_engine
                 bool available = false;
                 if (tagName == null || type == null)
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "RetrieveAvailablityFromCP", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "RetrieveAvailablityFromCP", Environment.StackTrace.ToString());
                 }
                 // controller is set only by the constructor that takes an IController. With the
                 // other constructors, every CP lookup fails here.
@@ -3499,8 +3462,7 @@ namespace xul_engine
                 // them. The caller passes empty strings.
                 if (tagName == null || fieldName == null || fileName == null)
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "RetrieveImageSRCFromCP", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "RetrieveImageSRCFromCP", Environment.StackTrace.ToString());
                 }
                 this.controller.GetImageInfo(this.handle2Database, tagName, out fieldName, out fileName);
             }
@@ -3533,8 +3495,7 @@ namespace xul_engine
                 System.Xml.XmlNodeList tempNodeDeterminer = controls.GetElementsByTagName(treeNode);
                 if (tempNodeDeterminer.Count == 0)
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_TREENODE_NOT_FOUND, this.GetType().ToString(), "GetIDs", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_TREENODE_NOT_FOUND, this.GetType().ToString(), "GetIDs", Environment.StackTrace.ToString());
                 }
                 for (int i = 0; i < tempNodeDeterminer[0].ChildNodes.Count; i++)
                 {
@@ -3590,8 +3551,7 @@ namespace xul_engine
                 System.Xml.XmlNodeList tempNodeDeterminer = controlsFile.GetElementsByTagName(treeNode);
                 if (tempNodeDeterminer.Count == 0)
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_TREENODE_NOT_FOUND, this.GetType().ToString(), "GetIDs", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_TREENODE_NOT_FOUND, this.GetType().ToString(), "GetIDs", Environment.StackTrace.ToString());
                 }
                 for (int i = 0; i < tempNodeDeterminer[0].ChildNodes.Count; i++)
                 {
@@ -3823,8 +3783,7 @@ namespace xul_engine
             }
             else
             {
-                custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CONTROL_FILE_NOT_FOUND, this.GetType().ToString(), "CreateDocument", Environment.StackTrace.ToString());
-                throw exc;
+                throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CONTROL_FILE_NOT_FOUND, this.GetType().ToString(), "CreateDocument", Environment.StackTrace.ToString());
             }
             while (customView.Read())
             {
@@ -3912,8 +3871,7 @@ namespace xul_engine
                 }
                 else
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CONTROL_FILE_NOT_FOUND, this.GetType().ToString(), "ProcessFileCustomView", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CONTROL_FILE_NOT_FOUND, this.GetType().ToString(), "ProcessFileCustomView", Environment.StackTrace.ToString());
                 }
                 if (customView.IsStartElement("CONTROLS") && customView.HasAttributes == true)
                 {
@@ -3922,8 +3880,7 @@ namespace xul_engine
                         System.Int32 templateVersion = Convert.ToInt32(customView.GetAttribute("TEMPLATEVERSION"));
                         if (templateVersion > 1)
                         {
-                            custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_TEMPLATE_VERSION_INVALID, this.GetType().ToString(), "ProcessFileCustomView", Environment.StackTrace.ToString());
-                            throw exc;
+                            throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_TEMPLATE_VERSION_INVALID, this.GetType().ToString(), "ProcessFileCustomView", Environment.StackTrace.ToString());
                         }
 
                     }
@@ -3931,8 +3888,7 @@ namespace xul_engine
                 }
                 else
                 {
-                    custom_exception.CCustomException exc = xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "ProcessFileCustomView", Environment.StackTrace.ToString());
-                    throw exc;
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "ProcessFileCustomView", Environment.StackTrace.ToString());
                 }
                 customView.Read();
 

@@ -21,9 +21,7 @@ namespace xul_engine
 		/// </summary>
 		public static CCustomException CreateException(uint errorID, string className, string functionName, string trace)
 		{
-			CCustomException cus;
-			cus = new CCustomException(errorID,"XUL Engine", className + ", " +functionName, trace);
-			return cus;
+			return new CCustomException(errorID,"XUL Engine", className + ", " +functionName, trace);
 		
 		}
 	}

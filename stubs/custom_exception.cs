@@ -8,8 +8,6 @@ namespace custom_exception
 {
     public class CCustomException : Exception
     {
-        public enum HRESULT : uint { }
-
         private readonly string trace;
 
         public CCustomException()
