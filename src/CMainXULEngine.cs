@@ -196,7 +196,7 @@ namespace xul_engine
                     || gridControls == null || templatePanel == null || structGridControls == null || controls == null || tempNodes == null
                     || subFieldIds == null)
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INITIALIZATION_FAILED, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INITIALIZATION_FAILED, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace);
                 }
 
                 // The fallback fonts apply only when no valid values are in place, so values set
@@ -205,8 +205,8 @@ namespace xul_engine
                 {
                     FONT_FAMILY = "Arial Unicode MS";
                     FONT_SIZE = 8;
-                    TOPIC_FONT_SIZE = (float)12;
-                    TITLE_FONT_SIZE = (float)16;
+                    TOPIC_FONT_SIZE = 12;
+                    TITLE_FONT_SIZE = 16;
                 }
                
             }
@@ -241,7 +241,7 @@ namespace xul_engine
                 // Only the empty string is refused here. A null path passes this test.
                 if (installationPath == string.Empty)
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace);
                 }
 
                 installPath = installationPath;
@@ -325,15 +325,15 @@ namespace xul_engine
                     || gridControls == null || templatePanel == null || structGridControls == null || controls == null || tempNodes == null
                     || subFieldIds == null)
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INITIALIZATION_FAILED, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INITIALIZATION_FAILED, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace);
                 }
 
                 if (FONT_FAMILY == null || FONT_SIZE <= 0 || TOPIC_FONT_SIZE <= 0 || TITLE_FONT_SIZE <= 0)
                 {
                     FONT_FAMILY = "Arial Unicode MS";
                     FONT_SIZE = 8;
-                    TOPIC_FONT_SIZE = (float)12;
-                    TITLE_FONT_SIZE = (float)16;
+                    TOPIC_FONT_SIZE = 12;
+                    TITLE_FONT_SIZE = 16;
                 }
             }
             catch (custom_exception.CCustomException exc)
@@ -434,14 +434,14 @@ namespace xul_engine
                     || gridControls == null || templatePanel == null || structGridControls == null || tempNodes == null
                     || subFieldIds == null || controls == null)
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INITIALIZATION_FAILED, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INITIALIZATION_FAILED, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace);
                 }
 
                 // The path is checked and assigned before CreateDocument below, which reads
                 // controls.lmx from it.
                 if (installationPath == string.Empty)
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace);
                 }
                 installPath = installationPath;
                 controller = iController;
@@ -451,8 +451,8 @@ namespace xul_engine
                 {
                     FONT_FAMILY = "Arial Unicode MS";
                     FONT_SIZE = 8;
-                    TOPIC_FONT_SIZE = (float)12;
-                    TITLE_FONT_SIZE = (float)16;
+                    TOPIC_FONT_SIZE = 12;
+                    TITLE_FONT_SIZE = 16;
                 }
 
                 CreateDocument();
@@ -461,7 +461,7 @@ namespace xul_engine
                 // captions and sizes, and controlsFile for GetControlIDs.
                 if (controller == null || resouceManager == null || controlsFile == null)
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INITIALIZATION_FAILED, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INITIALIZATION_FAILED, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace);
                 }
             }
             catch (custom_exception.CCustomException exc)
@@ -508,7 +508,7 @@ namespace xul_engine
                 // for the controller's availability and image lookups.
                 if (currentView == null || currentViewXML == null || resource == null)
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "XULEngineInit", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "XULEngineInit", Environment.StackTrace);
                 }
 
                 handle2Database = handleToDatabase;
@@ -569,17 +569,17 @@ namespace xul_engine
                 {
                     if (currentView.Equals("Basic_View") == true || currentView.Equals("Expert_View") == true)
                     {
-                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CONTROL_FILE_NOT_FOUND, this.GetType().ToString(), "XULEngineInit", Environment.StackTrace.ToString());
+                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CONTROL_FILE_NOT_FOUND, this.GetType().ToString(), "XULEngineInit", Environment.StackTrace);
                     }
                     else
                     {
-                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CUSTOM_FILE_NOT_FOUND, this.GetType().ToString(), "XULEngineInit", Environment.StackTrace.ToString());
+                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CUSTOM_FILE_NOT_FOUND, this.GetType().ToString(), "XULEngineInit", Environment.StackTrace);
                     }
                 }
 
                 if (System.IO.File.Exists(installPath + "\\controls.lmx") == false)
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CONTROL_FILE_NOT_FOUND, this.GetType().ToString(), "XULEngineInit", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CONTROL_FILE_NOT_FOUND, this.GetType().ToString(), "XULEngineInit", Environment.StackTrace);
                 }
 
                 // MoveToContent skips the declaration and any comments, so the reader stands on
@@ -597,7 +597,7 @@ namespace xul_engine
                 int templateVersion = System.Convert.ToInt32(root.GetAttribute("TEMPLATEVERSION"));
                 if (templateVersion > 1)
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_VIEW_INVALID, this.GetType().ToString(), "XULEngineInit", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_VIEW_INVALID, this.GetType().ToString(), "XULEngineInit", Environment.StackTrace);
                 }
 
                 CtrlCreation(currentView, isRight2Left, expert);
@@ -662,7 +662,7 @@ namespace xul_engine
         {
             if (currentTreeNode == null || panel == null)
             {
-                throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "PaintPanel", Environment.StackTrace.ToString());
+                throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "PaintPanel", Environment.StackTrace);
             }
 
             try
@@ -683,7 +683,7 @@ namespace xul_engine
                 // unchanged and no error. Any other panel type raises PANEL_NOT_FOUND.
                 if (panel.GetType().FullName != "panel_template.CPanelTemplate")
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_PANEL_NOT_FOUND, this.GetType().ToString(), "PaintPanel", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_PANEL_NOT_FOUND, this.GetType().ToString(), "PaintPanel", Environment.StackTrace);
                 }
 
 
@@ -715,7 +715,7 @@ namespace xul_engine
             {
                 if (currentTreeNode == null)
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "GetProgrammableIDs", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "GetProgrammableIDs", Environment.StackTrace);
                 }
 
                 // IDs come from the last build: fields that passed the APPLICABLE check, whether
@@ -748,7 +748,7 @@ namespace xul_engine
             {
                 if (fieldId == null || list == null)
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "GetGridControls", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "GetGridControls", Environment.StackTrace);
                 }
 
                 // Grids are keyed by their header's FIELD_ID, with the LBL_ prefix when the header
@@ -764,7 +764,7 @@ namespace xul_engine
                 }
                 if (list == null)
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_GRIDCONTROLS_NOT_FOUND, this.GetType().ToString(), "GetGridControls", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_GRIDCONTROLS_NOT_FOUND, this.GetType().ToString(), "GetGridControls", Environment.StackTrace);
                 }
 
             }
@@ -817,7 +817,7 @@ namespace xul_engine
             {
                 if (currentTreeNode == null)
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "GetControlIDs", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "GetControlIDs", Environment.StackTrace);
                 }
 
                 // Unlike GetProgrammableIDs, this reads controlsFile, which lists every field in
@@ -901,7 +901,7 @@ namespace xul_engine
         {
             if (currentTreeNode == null)
             {
-                throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "IsValidNode", Environment.StackTrace.ToString());
+                throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "IsValidNode", Environment.StackTrace);
             }
             try
             {
@@ -966,7 +966,7 @@ namespace xul_engine
                     doc = new System.Xml.XmlTextReader(new System.IO.StringReader(xmlBuffer));
                     if (doc == null)
                     {
-                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INVALID_XML_FILE, this.GetType().ToString(), "LoadXML", Environment.StackTrace.ToString());
+                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INVALID_XML_FILE, this.GetType().ToString(), "LoadXML", Environment.StackTrace);
                     }
                     // With XmlResolver set to null, the reader does not fetch external DTDs or
                     // entities referenced by the file.
@@ -978,7 +978,7 @@ namespace xul_engine
                     doc = new System.Xml.XmlTextReader(file);
                     if (doc == null)
                     {
-                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INVALID_XML_FILE, this.GetType().ToString(), "LoadXML", Environment.StackTrace.ToString());
+                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INVALID_XML_FILE, this.GetType().ToString(), "LoadXML", Environment.StackTrace);
                     }
                     doc.XmlResolver = null;
                 }
@@ -1027,7 +1027,7 @@ namespace xul_engine
 
                 if (currentViewDoc == null)
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CURRENT_VIEW_FILE, this.GetType().ToString(), "LoadDoc", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CURRENT_VIEW_FILE, this.GetType().ToString(), "LoadDoc", Environment.StackTrace);
                 }
             }
             catch (custom_exception.CCustomException exc)
@@ -1074,7 +1074,7 @@ namespace xul_engine
                         System.Int32 templateVersion = Convert.ToInt32(expert.GetAttribute("TEMPLATEVERSION"));
                         if (templateVersion > 1)
                         {
-                            throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_TEMPLATE_VERSION_INVALID, this.GetType().ToString(), "CtrlCreation", Environment.StackTrace.ToString());
+                            throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_TEMPLATE_VERSION_INVALID, this.GetType().ToString(), "CtrlCreation", Environment.StackTrace);
                         }
 
                     }
@@ -1094,12 +1094,12 @@ namespace xul_engine
                     }
                     else
                     {
-                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "CtrlCreation", Environment.StackTrace.ToString());
+                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "CtrlCreation", Environment.StackTrace);
                     }
                 }
                 else
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "CtrlCreation", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "CtrlCreation", Environment.StackTrace);
                 }
             }
             catch (custom_exception.CCustomException exc)
@@ -1196,7 +1196,7 @@ namespace xul_engine
                         // is not used in this method.
                         if (expert.GetAttribute("PARENT_NODE") != null && expert.GetAttribute("LAYOUT") != null && expert.GetAttribute("TREE_NODE") != null)
                         {
-                            parentNodeName = expert.GetAttribute("PARENT_NODE").ToString();
+                            parentNodeName = expert.GetAttribute("PARENT_NODE");
                             this.parentNode = parentNodeName;
                             // An empty PARENT_NODE marks the root. If several nodes have an empty
                             // parent, rootNode ends up as the last one read.
@@ -1208,19 +1208,19 @@ namespace xul_engine
                             // availability lookups derive their type from its prefix, and search
                             // entries record it as TREE_NODE.
                             treeName = name;
-                            string layoutValue = expert.GetAttribute("LAYOUT").ToString();
-                            string treeNodeValue = expert.GetAttribute("TREE_NODE").ToString();
+                            string layoutValue = expert.GetAttribute("LAYOUT");
+                            string treeNodeValue = expert.GetAttribute("TREE_NODE");
                             if (treeNodeValue == "Y")
                             {
                                 tempTreeNode += @"<TreeNode>";
-                                tempTreeNode = tempTreeNode + @"<NodeID>" + expert.Name.ToString();
+                                tempTreeNode = tempTreeNode + @"<NodeID>" + expert.Name;
                                 tempTreeNode = tempTreeNode + @"</NodeID><NodeParent>" + parentNodeName + @"</NodeParent></TreeNode>";
 
                             }
                         }
                         else
                         {
-                            throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "Process", Environment.StackTrace.ToString());
+                            throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "Process", Environment.StackTrace);
                         }
 
                         // The element right after a tree node's start tag must be a box that
@@ -1262,13 +1262,13 @@ namespace xul_engine
                         }
                         else
                         {
-                            throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "Process", Environment.StackTrace.ToString());
+                            throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "Process", Environment.StackTrace);
                         }
 
                     }
                     else
                     {
-                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "Process", Environment.StackTrace.ToString());
+                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "Process", Environment.StackTrace);
                     }
                 }
                 else if (expert.Name == name && expert.NodeType == XmlNodeType.EndElement && expert.Name == treeNodeName)
@@ -2004,7 +2004,7 @@ namespace xul_engine
                         }
                         if (expert.GetAttribute("CTRL_TXT_ALIGN") != null)
                         {
-                            controlTextAlignment = Convert.ToString(expert.GetAttribute("CTRL_TXT_ALIGN"));
+                            controlTextAlignment = expert.GetAttribute("CTRL_TXT_ALIGN");
                         }
                         if (expert.GetAttribute("WILD_CHAR") != null)
                         {
@@ -2054,7 +2054,7 @@ namespace xul_engine
                                 }
                                 else
                                 {
-                                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "HandleGrid", Environment.StackTrace.ToString());
+                                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "HandleGrid", Environment.StackTrace);
                                 }
                             }
                         }
@@ -2190,7 +2190,7 @@ namespace xul_engine
                                         break;
                                     case "OCTAL": edtBox.ValueType = CustomTextBox.CCustomTextBox.valueTypes._OCTAL;
                                         break;
-                                    default: throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INVALID_VALUE_TYPE, this.GetType().ToString(), "HandleGrid", Environment.StackTrace.ToString());
+                                    default: throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INVALID_VALUE_TYPE, this.GetType().ToString(), "HandleGrid", Environment.StackTrace);
                                 }
 
                                 if (position == true)
@@ -2293,7 +2293,7 @@ namespace xul_engine
 
                             // An unknown control kind in a grid raises
                             // GRID_CONTROL_CREATION_FAILED.
-                            default: throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_GRID_CONTROL_CREATION_FAILED, this.GetType().ToString(), "HandleGrid", Environment.StackTrace.ToString());
+                            default: throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_GRID_CONTROL_CREATION_FAILED, this.GetType().ToString(), "HandleGrid", Environment.StackTrace);
 
 
                         }
@@ -2453,7 +2453,7 @@ namespace xul_engine
                 }
                 else
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "HandleControl", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "HandleControl", Environment.StackTrace);
                 }
                 int controlType = expert.Depth;
 
@@ -2478,7 +2478,7 @@ namespace xul_engine
                     }
                     else
                     {
-                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "HandleControl", Environment.StackTrace.ToString());
+                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "HandleControl", Environment.StackTrace);
                     }
 
                     if (expert.GetAttribute("TYPE") != null)
@@ -2494,7 +2494,7 @@ namespace xul_engine
                             }
                             else
                             {
-                                throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "HandleControl", Environment.StackTrace.ToString());
+                                throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "HandleControl", Environment.StackTrace);
                             }
 
                         }
@@ -2781,7 +2781,7 @@ namespace xul_engine
                 }
                 else
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "HandleControl", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "HandleControl", Environment.StackTrace);
                 }
 
                 // Caption and sizes come from the resources for every control except tags ending
@@ -2808,7 +2808,7 @@ namespace xul_engine
                     }
                     else
                     {
-                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_RESOURCETEXT_NOT_FOUND, this.GetType().ToString(), "HandleControl", Environment.StackTrace.ToString());
+                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_RESOURCETEXT_NOT_FOUND, this.GetType().ToString(), "HandleControl", Environment.StackTrace);
                     }
 
 
@@ -2919,7 +2919,7 @@ namespace xul_engine
                         this.xulCtrlCreate.CreateSliderEdit(ref panel, ref allPanelsControls, tag, label, text, isRight2Left, controlWidth, controlHeight, labelWidth, labelHeight, tabOrder, type, length, decimalValue, spacerValue, isHorizontal, labelTextAlignment);
                         break;
                     default:
-                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_CONTROL_CREATION_FAILED, this.GetType().ToString(), "HandleControl", Environment.StackTrace.ToString());
+                        throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_CONTROL_CREATION_FAILED, this.GetType().ToString(), "HandleControl", Environment.StackTrace);
 
                 }
             }
@@ -2968,8 +2968,8 @@ namespace xul_engine
             }
             else
             {
-                TOPIC_FONT_SIZE = (float)12;
-                TITLE_FONT_SIZE = (float)16;
+                TOPIC_FONT_SIZE = 12;
+                TITLE_FONT_SIZE = 16;
             }
         }
 
@@ -3421,7 +3421,7 @@ namespace xul_engine
                 bool available = false;
                 if (tagName == null || type == null)
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "RetrieveAvailablityFromCP", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "RetrieveAvailablityFromCP", Environment.StackTrace);
                 }
                 // controller is set only by the constructor that takes an IController. With the
                 // other constructors, every CP lookup fails here.
@@ -3462,7 +3462,7 @@ namespace xul_engine
                 // them. The caller passes empty strings.
                 if (tagName == null || fieldName == null || fileName == null)
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "RetrieveImageSRCFromCP", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_METHOD_INVALID_PARAMETERS, this.GetType().ToString(), "RetrieveImageSRCFromCP", Environment.StackTrace);
                 }
                 this.controller.GetImageInfo(this.handle2Database, tagName, out fieldName, out fileName);
             }
@@ -3495,7 +3495,7 @@ namespace xul_engine
                 System.Xml.XmlNodeList tempNodeDeterminer = controls.GetElementsByTagName(treeNode);
                 if (tempNodeDeterminer.Count == 0)
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_TREENODE_NOT_FOUND, this.GetType().ToString(), "GetIDs", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_TREENODE_NOT_FOUND, this.GetType().ToString(), "GetIDs", Environment.StackTrace);
                 }
                 for (int i = 0; i < tempNodeDeterminer[0].ChildNodes.Count; i++)
                 {
@@ -3551,7 +3551,7 @@ namespace xul_engine
                 System.Xml.XmlNodeList tempNodeDeterminer = controlsFile.GetElementsByTagName(treeNode);
                 if (tempNodeDeterminer.Count == 0)
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_TREENODE_NOT_FOUND, this.GetType().ToString(), "GetIDs", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_TREENODE_NOT_FOUND, this.GetType().ToString(), "GetIDs", Environment.StackTrace);
                 }
                 for (int i = 0; i < tempNodeDeterminer[0].ChildNodes.Count; i++)
                 {
@@ -3783,7 +3783,7 @@ namespace xul_engine
             }
             else
             {
-                throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CONTROL_FILE_NOT_FOUND, this.GetType().ToString(), "CreateDocument", Environment.StackTrace.ToString());
+                throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CONTROL_FILE_NOT_FOUND, this.GetType().ToString(), "CreateDocument", Environment.StackTrace);
             }
             while (customView.Read())
             {
@@ -3871,7 +3871,7 @@ namespace xul_engine
                 }
                 else
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CONTROL_FILE_NOT_FOUND, this.GetType().ToString(), "ProcessFileCustomView", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_CONTROL_FILE_NOT_FOUND, this.GetType().ToString(), "ProcessFileCustomView", Environment.StackTrace);
                 }
                 if (customView.IsStartElement("CONTROLS") && customView.HasAttributes == true)
                 {
@@ -3880,7 +3880,7 @@ namespace xul_engine
                         System.Int32 templateVersion = Convert.ToInt32(customView.GetAttribute("TEMPLATEVERSION"));
                         if (templateVersion > 1)
                         {
-                            throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_TEMPLATE_VERSION_INVALID, this.GetType().ToString(), "ProcessFileCustomView", Environment.StackTrace.ToString());
+                            throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_TEMPLATE_VERSION_INVALID, this.GetType().ToString(), "ProcessFileCustomView", Environment.StackTrace);
                         }
 
                     }
@@ -3888,7 +3888,7 @@ namespace xul_engine
                 }
                 else
                 {
-                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "ProcessFileCustomView", Environment.StackTrace.ToString());
+                    throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "ProcessFileCustomView", Environment.StackTrace);
                 }
                 customView.Read();
 

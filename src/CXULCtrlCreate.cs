@@ -90,7 +90,7 @@ namespace xul_engine
                 if (null == lbl)
                 {                    
                     throw CCustomExceptionHandler.CreateException(0x00000806, GetType().ToString(), "CreateLabel",
-                        System.Environment.StackTrace.ToString());                    
+                        System.Environment.StackTrace);                    
                 }
                
                 // The header value selects one of three layouts: TITLE, TOPIC or NONE. Any other
@@ -105,7 +105,7 @@ namespace xul_engine
                     if (null == tempPanel)
                     {                        
                         throw CCustomExceptionHandler.CreateException(0x00000805, GetType().ToString(), "CreateLabel",
-                            System.Environment.StackTrace.ToString());
+                            System.Environment.StackTrace);
                     }                    
 
                     // The Tag marks the element kind. Other code can then find titles, topics,
@@ -268,7 +268,7 @@ namespace xul_engine
                         if (null == lblRight)
                         {                           
                             throw CCustomExceptionHandler.CreateException(0x00000806, GetType().ToString(), "CreateLabel",
-                                System.Environment.StackTrace.ToString());                          
+                                System.Environment.StackTrace);                          
                         }
                         SetFont(lblRight);
                         lblRight.Text = text;
@@ -301,7 +301,7 @@ namespace xul_engine
                 else
                 {                   
                     throw CCustomExceptionHandler.CreateException(0x00000816, GetType().ToString(), "CreateLabel", 
-                        System.Environment.StackTrace.ToString());                    
+                        System.Environment.StackTrace);                    
                 }
             }
             catch (CCustomException ex1)
@@ -335,7 +335,7 @@ namespace xul_engine
                 if (null == btn)
                 {                   
                     throw CCustomExceptionHandler.CreateException(0x00000807, GetType().ToString(), "CreateButton",
-                        System.Environment.StackTrace.ToString());                    
+                        System.Environment.StackTrace);                    
                 }
 
                 SetFont(btn);
@@ -404,7 +404,7 @@ namespace xul_engine
                 if (null == tb)
                 {                    
                     throw CCustomExceptionHandler.CreateException(0x0000080A, GetType().ToString(), "CreateEditBox",
-                        System.Environment.StackTrace.ToString());                    
+                        System.Environment.StackTrace);                    
                 }
                 
                 SetFont(tb);                
@@ -496,7 +496,7 @@ namespace xul_engine
                     default:
                         {                            
                             throw CCustomExceptionHandler.CreateException(0x00000817, GetType().ToString(), "CreateEditBox", 
-                                System.Environment.StackTrace.ToString());                            
+                                System.Environment.StackTrace);                            
                         }
                 }                
 
@@ -519,7 +519,7 @@ namespace xul_engine
                     if (null == label)
                     {                        
                         throw CCustomExceptionHandler.CreateException(0x00000806, GetType().ToString(), "CreateEditBox",
-                            System.Environment.StackTrace.ToString());                        
+                            System.Environment.StackTrace);                        
                     }
                     lblRight.Text = text;
                     SetFont(lblRight);
@@ -576,7 +576,7 @@ namespace xul_engine
                 if (null == spinUpDown)
                 {                   
                     throw CCustomExceptionHandler.CreateException(0x0000080B, GetType().ToString(), "CreateSpinEdit",
-                        System.Environment.StackTrace.ToString());                    
+                        System.Environment.StackTrace);                    
                 }
                 
                 SetFont(spinUpDown);
@@ -626,7 +626,7 @@ namespace xul_engine
                     if (null == label)
                     {                        
                         throw CCustomExceptionHandler.CreateException(0x00000806, GetType().ToString(), "CreateSpinEdit",
-                            System.Environment.StackTrace.ToString());                        
+                            System.Environment.StackTrace);                        
                     }
                     lblRight.Text = text;
                     SetFont(lblRight);
@@ -681,7 +681,7 @@ namespace xul_engine
                 if (null == rxtxUpDown)
                 {                    
                     throw CCustomExceptionHandler.CreateException(0x00000822, GetType().ToString(), "CreateFreqEditBox",
-                        System.Environment.StackTrace.ToString());                    
+                        System.Environment.StackTrace);                    
                 }
                 
                 SetFont(rxtxUpDown);
@@ -730,7 +730,7 @@ namespace xul_engine
                     if (null == label)
                     {                        
                         throw CCustomExceptionHandler.CreateException(0x00000806, GetType().ToString(),"CreateFreqEditBox", 
-                            System.Environment.StackTrace.ToString());                        
+                            System.Environment.StackTrace);                        
                     }
                     lblRight.Text = text;
                     SetFont(lblRight);
@@ -784,7 +784,7 @@ namespace xul_engine
                 if (null == iplistBox)
                 {                    
                     throw CCustomExceptionHandler.CreateException(0x00000809, GetType().ToString(), "CreateListBox",
-                        System.Environment.StackTrace.ToString());                    
+                        System.Environment.StackTrace);                    
                 }
                 
                 SetFont(iplistBox);                
@@ -821,7 +821,7 @@ namespace xul_engine
                     if (null == label)
                     {                     
                         throw CCustomExceptionHandler.CreateException(0x00000806, GetType().ToString(), "CreateListBox",
-                            System.Environment.StackTrace.ToString());                        
+                            System.Environment.StackTrace);                        
                     }
                     lblListBox.Text = text;
                     SetFont(lblListBox);
@@ -876,7 +876,7 @@ namespace xul_engine
                 if (null == iplistBox)
                 {                    
                     throw CCustomExceptionHandler.CreateException(0x0000080C, GetType().ToString(), "CreateCheckBox",
-                        System.Environment.StackTrace.ToString());                    
+                        System.Environment.StackTrace);                    
                 }
                 
                 iplistBox.Name = fieldId;                
@@ -909,7 +909,7 @@ namespace xul_engine
                     if (null == label)
                     {                        
                         throw CCustomExceptionHandler.CreateException(0x00000806, GetType().ToString(), "CreateCheckBox",
-                            System.Environment.StackTrace.ToString());                        
+                            System.Environment.StackTrace);                        
                     }
                     lblLeft.Text = text;
                     SetFont(lblLeft);
@@ -964,7 +964,7 @@ namespace xul_engine
                 if (null == dropList)
                 {                    
                     throw CCustomExceptionHandler.CreateException(0x0000080D, GetType().ToString(), "CreateDropList",
-                        System.Environment.StackTrace.ToString());                    
+                        System.Environment.StackTrace);                    
                 }
                 
                 dropList.Name = fieldId;                
@@ -995,7 +995,7 @@ namespace xul_engine
                     if (null == label)
                     {                       
                         throw CCustomExceptionHandler.CreateException(0x00000806, GetType().ToString(), "CreateDropList",
-                            System.Environment.StackTrace.ToString());                        
+                            System.Environment.StackTrace);                        
                     }
                     lblLeft.Text = text;
                     SetFont(lblLeft);
@@ -1051,7 +1051,7 @@ namespace xul_engine
                 if (null == ipAddress)
                 {                    
                     throw CCustomExceptionHandler.CreateException(0x00000821, GetType().ToString(), "CreateIPAddress",
-                        System.Environment.StackTrace.ToString());
+                        System.Environment.StackTrace);
                 }
                 
                 SetFont(ipAddress);
@@ -1081,7 +1081,7 @@ namespace xul_engine
                     if (null == label)
                     {                        
                         throw CCustomExceptionHandler.CreateException(0x00000806, GetType().ToString(), "CreateIPAddress",
-                            System.Environment.StackTrace.ToString());
+                            System.Environment.StackTrace);
                     }
                     lblLeft.Text = text;
                     SetFont(lblLeft);
@@ -1137,7 +1137,7 @@ namespace xul_engine
                 if (null == dg)
                 {                    
                     throw CCustomExceptionHandler.CreateException(0x00000808, GetType().ToString(), "CreateDataGrid",
-                        System.Environment.StackTrace.ToString());
+                        System.Environment.StackTrace);
                 }
                 
                 dg.Name = fieldId;                
@@ -1186,7 +1186,7 @@ namespace xul_engine
                     if (null == label)
                     {                       
                         throw CCustomExceptionHandler.CreateException(0x00000806, GetType().ToString(), 
-                            "CreateDataGrid", System.Environment.StackTrace.ToString());
+                            "CreateDataGrid", System.Environment.StackTrace);
                     }
                     lblTop.Text = text;
                     SetFont(lblTop);
@@ -1308,7 +1308,7 @@ namespace xul_engine
                 if (null == sliderEdit)
                 {                    
                     throw CCustomExceptionHandler.CreateException(0x00000837, GetType().ToString(), "CreateIPAddress",
-                        System.Environment.StackTrace.ToString());
+                        System.Environment.StackTrace);
                 }
                 
                 SetFont(sliderEdit);                
@@ -1345,7 +1345,7 @@ namespace xul_engine
                     if (null == label)
                     {                        
                         throw CCustomExceptionHandler.CreateException(0x00000806, GetType().ToString(), "CreateIPAddress",
-                            System.Environment.StackTrace.ToString());
+                            System.Environment.StackTrace);
                     }
                     lblRight.Text = text;
                     SetFont(lblRight);

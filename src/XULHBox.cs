@@ -41,7 +41,7 @@ namespace xul_engine
 			if(panel == null)
 			{
 				throw CCustomExceptionHandler.CreateException(2076,
-					GetType().ToString(), "CXULHBox", Environment.StackTrace.ToString());
+					GetType().ToString(), "CXULHBox", Environment.StackTrace);
 			}
 
 			panel.Size = new System.Drawing.Size(0,0 );
