@@ -1174,7 +1174,6 @@ namespace xul_engine
                 bool allChildTypesFalse = false;
                 bool childTypeTrue = false;
                 string tempTreeNode = treeNode;
-                String headingValue = string.Empty;
                 bool cpanelFull = false;
                 bool cpanelControlExists = false;
                 // This local shadows the field of the same name. It collects this node's TreeNode
@@ -1208,7 +1207,6 @@ namespace xul_engine
                             // availability lookups derive their type from its prefix, and search
                             // entries record it as TREE_NODE.
                             treeName = name;
-                            string layoutValue = expert.GetAttribute("LAYOUT");
                             string treeNodeValue = expert.GetAttribute("TREE_NODE");
                             if (treeNodeValue == "Y")
                             {
@@ -2422,18 +2420,16 @@ namespace xul_engine
             {
                 String spacer = string.Empty;
                 String negValue = string.Empty;
-                String multipleSelectValue = string.Empty; ;
+                String multipleSelectValue = string.Empty;
                 bool blankAllowed = false;
                 bool hasBorder = true;
-                System.Collections.ArrayList ipSubFields = new ArrayList();
 
                 isColHeader = false;
-                bool edtBoxEditable = false;
+                bool gridEditable = false;
                 bool gridRowEditable = true;
                 isReadOnly = false;
                 bool multiLine = false;
                 bool gridRowMoveable = false;
-                bool gridEditable = false;
 
                 // subFieldIds is one shared list, cleared at the start of every control and handed
                 // to CreateIPAddress below. Anything kept from it after that call must be copied,
@@ -2455,7 +2451,6 @@ namespace xul_engine
                 {
                     throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, this.GetType().ToString(), "HandleControl", Environment.StackTrace);
                 }
-                int controlType = expert.Depth;
 
                 // Only text, decimalValue and enabled are reset for every control. LENGTH,
                 // UPPERCASE, the alignments and WILD_CHAR are reset below when absent. NEG,
@@ -2683,11 +2678,11 @@ namespace xul_engine
                         string editable = expert.GetAttribute("EDITABLE");
                         if (editable.Equals("Y"))
                         {
-                            edtBoxEditable = true;
+                            gridEditable = true;
                         }
                         else if (editable.Equals("N"))
                         {
-                            edtBoxEditable = false;
+                            gridEditable = false;
                         }
                     }
                     if (expert.GetAttribute("ROWEDITABLE") != null)
@@ -2887,7 +2882,7 @@ namespace xul_engine
 
                     case "Grid":
                         this.CreateSearchXML("Grid", text, tag, string.Empty);
-                        this.xulCtrlCreate.CreateDataGrid(ref panel, ref allPanelsControls, label, text, tag, isRight2Left, controlHeight, labelWidth, labelHeight, tabOrder, spacerValue,isHorizontal,labelTextAlignment,edtBoxEditable,gridRowEditable,gridRowMoveable);
+                        this.xulCtrlCreate.CreateDataGrid(ref panel, ref allPanelsControls, label, text, tag, isRight2Left, controlHeight, labelWidth, labelHeight, tabOrder, spacerValue,isHorizontal,labelTextAlignment,gridEditable,gridRowEditable,gridRowMoveable);
                         break;
 
                     case "PictureBox":
@@ -3640,7 +3635,6 @@ namespace xul_engine
             // Removes headings left without content: TOPIC controls, child panels tagged HEADER or
             // Label that are followed by a topic, and a trailing column header. Each removal winds
             // LocationY back by the removed height and drops the matching search entries.
-            Int32 controlsCount = templatePanel.Controls.Count;
             string tempName = string.Empty;
 
             for (int i = 0; i < templatePanel.Controls.Count; i++)
