@@ -81,7 +81,7 @@ namespace xul_engine
         /// </summary>
         private const int WIDTH_CONSTRAINT = 20;
         private string currentBox;
-        private resource_handler.CResourceHandler resouceManager;
+        private resource_handler.CResourceHandler resourceManager;
         private string treeNode;
         private bool isMultipleSelection;
         private string rootNode;
@@ -170,7 +170,7 @@ namespace xul_engine
                 panelHeight = 0;
                 panelWidth = 0;
                 currentBox = string.Empty;
-                resouceManager = null;
+                resourceManager = null;
                 treeNode = string.Empty;
                 isMultipleSelection = false;
                 tempTreeNode = string.Empty;
@@ -299,7 +299,7 @@ namespace xul_engine
                 panelHeight = 0;
                 panelWidth = 0;
                 currentBox = string.Empty;
-                resouceManager = null;
+                resourceManager = null;
                 treeNode = string.Empty;
                 isMultipleSelection = false;
                 tempTreeNode = string.Empty;
@@ -445,7 +445,7 @@ namespace xul_engine
                 }
                 installPath = installationPath;
                 controller = iController;
-                resouceManager = resourceMgr;
+                resourceManager = resourceMgr;
 
                 if (FONT_FAMILY == null || FONT_SIZE <= 0 || TOPIC_FONT_SIZE <= 0 || TITLE_FONT_SIZE <= 0)
                 {
@@ -459,7 +459,7 @@ namespace xul_engine
 
                 // All three must be present: the controller for CP lookups, the resources for
                 // captions and sizes, and controlsFile for GetControlIDs.
-                if (controller == null || resouceManager == null || controlsFile == null)
+                if (controller == null || resourceManager == null || controlsFile == null)
                 {
                     throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_INITIALIZATION_FAILED, this.GetType().ToString(), "CMainXULEngine", Environment.StackTrace);
                 }
@@ -512,24 +512,24 @@ namespace xul_engine
                 }
 
                 handle2Database = handleToDatabase;
-                resouceManager = resource;
+                resourceManager = resource;
 
-                currentLanguage = resouceManager.GetString("CURRENT_LANGUAGE");
+                currentLanguage = resourceManager.GetString("CURRENT_LANGUAGE");
                 
                 // Any MIRRORED value other than "0" switches the whole build to right-to-left
                 // layout.
-                if (resouceManager.GetString("MIRRORED").Equals("0"))
+                if (resourceManager.GetString("MIRRORED").Equals("0"))
                     isRight2Left = false;
                 else
                     isRight2Left = true;
 
                 // The edit menu captions are read once here and handed to every edit, spin and IP
                 // address control built in this pass.
-                cut = resouceManager.GetString("mnuEditCut");
-                copy = resouceManager.GetString("mnuEditCopy");
-                paste = resouceManager.GetString("mnuEditPaste");
-                delete = resouceManager.GetString("mnuEditDelete");
-                undo = resouceManager.GetString("mnuEditUndo");
+                cut = resourceManager.GetString("mnuEditCut");
+                copy = resourceManager.GetString("mnuEditCopy");
+                paste = resourceManager.GetString("mnuEditPaste");
+                delete = resourceManager.GetString("mnuEditDelete");
+                undo = resourceManager.GetString("mnuEditUndo");
 
                 // Results of any earlier build are dropped before this one starts, so the engine
                 // can be initialised again for another view or language.
@@ -1171,10 +1171,10 @@ namespace xul_engine
              try
             {
                 String parentNodeName = string.Empty;
-                bool allChildTypesFalse = false;
-                bool childTypeTrue = false;
+                bool anyChildKept = false;
+                bool childKept = false;
                 string tempTreeNode = treeNode;
-                bool cpanelFull = false;
+                bool isNestedVBox = false;
                 bool cpanelControlExists = false;
                 // This local shadows the field of the same name. It collects this node's TreeNode
                 // entry, which is appended to the tree strings only if the node is kept.
@@ -1231,7 +1231,7 @@ namespace xul_engine
                             {
                                 case "XULVBOX":
                                     CXULVBox tempV = new CXULVBox(isRight2Left);
-                                    cpanel = HandleVBox(ref expert, ref tempV, ref cpanelFull);
+                                    cpanel = HandleVBox(ref expert, ref tempV, ref isNestedVBox);
                                     // Controls named ...TOPIC at the end of the panel are removed
                                     // from the back until a different control is met. The screen
                                     // then never ends on a heading with nothing under it.
@@ -1271,7 +1271,7 @@ namespace xul_engine
                 }
                 else if (expert.Name == name && expert.NodeType == XmlNodeType.EndElement && expert.Name == treeNodeName)
                 {
-                    return allChildTypesFalse;
+                    return anyChildKept;
                 }
 
                 expert.Read();
@@ -1282,11 +1282,11 @@ namespace xul_engine
                 // names its parent in NodeParent.
                 while (expert.NodeType == XmlNodeType.Element)
                 {
-                    childTypeTrue = Process(ref expert, expert.Name, cpanel, treeNode,treeNodeName);
-                    // Despite its name, this flag acts as an OR over the children: once any child
-                    // returns true it stays true. A node with no controls of its own is therefore
-                    // still kept when any descendant has content.
-                    allChildTypesFalse = allChildTypesFalse ? true : childTypeTrue;
+                    childKept = Process(ref expert, expert.Name, cpanel, treeNode,treeNodeName);
+                    // The flag is an OR over the children: once any child returns true it stays
+                    // true. A node with no controls of its own is therefore still kept when any
+                    // descendant has content.
+                    anyChildKept = anyChildKept ? true : childKept;
                     expert.Read();
                 }
 
@@ -1321,7 +1321,7 @@ namespace xul_engine
                 // A node is kept when a descendant was kept, when its own panel has real content,
                 // or when it is the root (empty PARENT_NODE). The root is kept even when it holds
                 // nothing. Only kept nodes get their TreeNode entry appended to the tree strings.
-                if (allChildTypesFalse == true || cpanelControlExists == true || (parentNodeName.Equals(string.Empty)))
+                if (anyChildKept == true || cpanelControlExists == true || (parentNodeName.Equals(string.Empty)))
                 {
                     this.allControls.Add(container);
                     // tempTreeNode is still empty unless TREE_NODE was "Y". A kept node without
@@ -1355,14 +1355,14 @@ namespace xul_engine
         /// </summary>
         /// <param name="expert"></param>
         /// <param name="tempVBox"></param>
-        /// <param name="VBox"></param>
-        private panel_template.CPanelTemplate HandleVBox(ref System.Xml.XmlTextReader expert, ref CXULVBox tempVBox, ref bool VBox)
+        /// <param name="isNestedVBox"></param>
+        private panel_template.CPanelTemplate HandleVBox(ref System.Xml.XmlTextReader expert, ref CXULVBox tempVBox, ref bool isNestedVBox)
         {
             // Each call handles the node under the reader and then calls itself for the next node,
             // so recursion depth grows with the number of nodes in the box. vBoxCount and
             // hBoxCount on the panel count open boxes, and the method returns at a closing tag
-            // once they are back to zero. VBox tells whether an XULVBOX start tag is the box's own
-            // (false) or a nested one (true).
+            // once they are back to zero. isNestedVBox tells whether an XULVBOX start tag is the
+            // box's own (false) or a nested one (true).
             try
             {
 
@@ -1422,7 +1422,7 @@ namespace xul_engine
                 this.CleanUpPanel(ref tempVBox.panel);
                 expert.Read();
 
-                VBox = true;
+                isNestedVBox = true;
                 // After a closing tag, a panel holding only a TOPIC or a COLUMNHEADER control is
                 // cleared, so a heading never stands alone. LocationY is wound back by its height.
                 if (tempVBox.panel.Controls.Count == 1)
@@ -1433,13 +1433,13 @@ namespace xul_engine
                         tempVBox.panel.Controls.Clear();
                     }
                 }
-                tempVBox.panel = HandleVBox(ref expert, ref tempVBox, ref VBox);
+                tempVBox.panel = HandleVBox(ref expert, ref tempVBox, ref isNestedVBox);
                 return tempVBox.panel;
             }
             else if (expert.NodeType == XmlNodeType.Element && expert.Name.Equals("XULVBOX"))
             {
 
-                if (VBox == false)
+                if (isNestedVBox == false)
                 {
                     // This is the box's own start tag, so its attributes apply to tempVBox. OFFSET
                     // sets where the first row starts. SPACER shifts the box sideways when
@@ -1469,9 +1469,9 @@ namespace xul_engine
                     tempVBox.SetBorderStyle(expert.GetAttribute("BORDER"));
                     expert.Read();
 
-                    VBox = true;
+                    isNestedVBox = true;
 
-                    tempVBox.panel = HandleVBox(ref expert, ref tempVBox, ref VBox);
+                    tempVBox.panel = HandleVBox(ref expert, ref tempVBox, ref isNestedVBox);
 
                     return tempVBox.panel;
                 }
@@ -1481,12 +1481,12 @@ namespace xul_engine
                     // A nested XULVBOX: the controls queued so far are laid out first, so they sit
                     // above it. The nested box is built in its own CXULVBox and, if it ends up
                     // with controls, it is queued in storage and stacked below them.
-                    VBox = false;
+                    isNestedVBox = false;
                     this.VboxControlLayout(ref tempVBox.panel);
 
                     CXULVBox newPanel = new CXULVBox(isRight2Left);
 
-                    newPanel.panel = HandleVBox(ref expert, ref newPanel, ref VBox);
+                    newPanel.panel = HandleVBox(ref expert, ref newPanel, ref isNestedVBox);
 
                     if (tempVBox.panel.vBoxCount > 0)
                         tempVBox.panel.vBoxCount = tempVBox.panel.vBoxCount - 1;
@@ -1504,8 +1504,8 @@ namespace xul_engine
                     }
 
                     expert.Read();
-                    VBox = true;
-                    tempVBox.panel = HandleVBox(ref expert, ref tempVBox, ref VBox);
+                    isNestedVBox = true;
+                    tempVBox.panel = HandleVBox(ref expert, ref tempVBox, ref isNestedVBox);
                     return tempVBox.panel;
                 }
 
@@ -1542,8 +1542,8 @@ namespace xul_engine
                 }
 
                 expert.Read();
-                VBox = true;
-                tempVBox.panel = HandleVBox(ref expert, ref tempVBox, ref VBox);
+                isNestedVBox = true;
+                tempVBox.panel = HandleVBox(ref expert, ref tempVBox, ref isNestedVBox);
                 return tempVBox.panel;
             }
             else if (expert.NodeType == XmlNodeType.EndElement && expert.Name.Equals("XULHBOX"))
@@ -1558,8 +1558,8 @@ namespace xul_engine
                 }
 
                 expert.Read();
-                VBox = false;
-                tempVBox.panel = HandleVBox(ref expert, ref tempVBox, ref VBox);
+                isNestedVBox = false;
+                tempVBox.panel = HandleVBox(ref expert, ref tempVBox, ref isNestedVBox);
                 return tempVBox.panel;
 
             }
@@ -1573,8 +1573,8 @@ namespace xul_engine
                 expert.MoveToContent();
                 // After a control, a further XULVBOX start tag is a nested box rather than this
                 // box's own.
-                VBox = true;
-                tempVBox.panel = HandleVBox(ref expert, ref tempVBox, ref VBox);
+                isNestedVBox = true;
+                tempVBox.panel = HandleVBox(ref expert, ref tempVBox, ref isNestedVBox);
                 return tempVBox.panel;
             }
             else if (expert.Name.Equals("XULGRID"))
@@ -1590,8 +1590,8 @@ namespace xul_engine
                     return tempVBox.panel;
                 }
 
-                VBox = true;
-                tempVBox.panel = HandleVBox(ref expert, ref tempVBox, ref VBox);
+                isNestedVBox = true;
+                tempVBox.panel = HandleVBox(ref expert, ref tempVBox, ref isNestedVBox);
                 return tempVBox.panel;
 
             }
@@ -1638,12 +1638,12 @@ namespace xul_engine
                 {
                     tempVBox.panel.Controls.Add(groupBox);
                     tempVBox.panel.LocationY = tempVBox.panel.LocationY + groupBox.Height + 10;
-                    VBox = true;
+                    isNestedVBox = true;
                     tempVBox.AdjustSize();
                 }
                 // Steps past the closing GROUPBOX tag.
                 expert.Read();
-                tempVBox.panel = HandleVBox(ref expert, ref tempVBox, ref VBox);
+                tempVBox.panel = HandleVBox(ref expert, ref tempVBox, ref isNestedVBox);
                 return tempVBox.panel;
             }
             return tempVBox.panel;
@@ -1742,9 +1742,9 @@ namespace xul_engine
                 this.HboxControlLayout(ref tempHBox.panel);
 
                 CXULVBox tempVBox = new CXULVBox(isRight2Left);
-                Boolean VBox = false;
+                Boolean isNestedVBox = false;
 
-                tempVBox.panel = HandleVBox(ref expert, ref tempVBox, ref VBox);
+                tempVBox.panel = HandleVBox(ref expert, ref tempVBox, ref isNestedVBox);
 
                 tempHBox.panel.vBoxCount = tempHBox.panel.vBoxCount - 1;
 
@@ -2078,9 +2078,9 @@ namespace xul_engine
                         // the values of the previous control.
                         if (this.source.Equals("RSC"))
                         {
-                            text = resouceManager.GetString(tag);
-                            controlWidth = Convert.ToInt32(resouceManager.GetControlWidth(tag));
-                            controlHeight = Convert.ToInt32(resouceManager.GetControlHeight(tag));
+                            text = resourceManager.GetString(tag);
+                            controlWidth = Convert.ToInt32(resourceManager.GetControlWidth(tag));
+                            controlHeight = Convert.ToInt32(resourceManager.GetControlHeight(tag));
                         }
 
 
@@ -2785,21 +2785,21 @@ namespace xul_engine
                 // a value, or RESOURCETEXT_NOT_FOUND is raised.
                 if (!tag.EndsWith("TITLE") && !tag.EndsWith("ICON") && !(source.Equals("NONE")))
                 {
-                    if ((resouceManager.GetString(tag) != null) && (resouceManager.GetControlWidth(tag) != null) && (resouceManager.GetControlHeight(tag) != null))
+                    if ((resourceManager.GetString(tag) != null) && (resourceManager.GetControlWidth(tag) != null) && (resourceManager.GetControlHeight(tag) != null))
                     {
-                        text = resouceManager.GetString(tag);
-                        controlWidth = Convert.ToInt32(resouceManager.GetControlWidth(tag));
-                        controlHeight = Convert.ToInt32(resouceManager.GetControlHeight(tag));
+                        text = resourceManager.GetString(tag);
+                        controlWidth = Convert.ToInt32(resourceManager.GetControlWidth(tag));
+                        controlHeight = Convert.ToInt32(resourceManager.GetControlHeight(tag));
 
                         // Label width and height are read only when LABEL="Y". Otherwise the
                         // values from an earlier control remain in the fields.
                         if (this.label.Equals("Y"))
                         {
-                            labelWidth = Convert.ToInt32(resouceManager.GetLabelWidth(tag));
-                            labelHeight = Convert.ToInt32(resouceManager.GetLabelHeight(tag));
+                            labelWidth = Convert.ToInt32(resourceManager.GetLabelWidth(tag));
+                            labelHeight = Convert.ToInt32(resourceManager.GetLabelHeight(tag));
                         }
 
-                        spacer = resouceManager.GetSpacer(tag);
+                        spacer = resourceManager.GetSpacer(tag);
                     }
                     else
                     {
@@ -2901,7 +2901,7 @@ namespace xul_engine
                         }
                         // Picture boxes get no search entry, unlike every other control kind built
                         // here.
-                        this.xulCtrlCreate.CreatePictureBox(ref panel, ref allPanelsControls, resouceManager, tag, fieldname, filename, isRight2Left);
+                        this.xulCtrlCreate.CreatePictureBox(ref panel, ref allPanelsControls, resourceManager, tag, fieldname, filename, isRight2Left);
                         break;
 
                     case "IPAddress":
@@ -3487,29 +3487,29 @@ namespace xul_engine
                 int j = 0;
                 // Only the first element with this name is used, and only its direct children.
                 // Nested tree node elements are direct children too and are not filtered out here.
-                System.Xml.XmlNodeList tempNodeDeterminer = controls.GetElementsByTagName(treeNode);
-                if (tempNodeDeterminer.Count == 0)
+                System.Xml.XmlNodeList matchingNodes = controls.GetElementsByTagName(treeNode);
+                if (matchingNodes.Count == 0)
                 {
                     throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_TREENODE_NOT_FOUND, this.GetType().ToString(), "GetIDs", Environment.StackTrace);
                 }
-                for (int i = 0; i < tempNodeDeterminer[0].ChildNodes.Count; i++)
+                for (int i = 0; i < matchingNodes[0].ChildNodes.Count; i++)
                 {
                     // Names ending in TITLE or TOPIC, or starting or ending with BTN, are left
                     // out. Counting first makes the array exactly the right size, and IDs come
                     // back in document order.
-                    if (!(tempNodeDeterminer[0].ChildNodes[i].Name.EndsWith("TITLE")) && !(tempNodeDeterminer[0].ChildNodes[i].Name.EndsWith("TOPIC")) && !(tempNodeDeterminer[0].ChildNodes[i].Name.StartsWith("BTN")) && !(tempNodeDeterminer[0].ChildNodes[i].Name.EndsWith("BTN")))
+                    if (!(matchingNodes[0].ChildNodes[i].Name.EndsWith("TITLE")) && !(matchingNodes[0].ChildNodes[i].Name.EndsWith("TOPIC")) && !(matchingNodes[0].ChildNodes[i].Name.StartsWith("BTN")) && !(matchingNodes[0].ChildNodes[i].Name.EndsWith("BTN")))
                     {
                         j++;
                     }
                 }
                 string[] tempArray = new string[j];
                 j = 0;
-                for (int i = 0; i < tempNodeDeterminer[0].ChildNodes.Count; i++)
+                for (int i = 0; i < matchingNodes[0].ChildNodes.Count; i++)
                 {
 
-                    if (!(tempNodeDeterminer[0].ChildNodes[i].Name.EndsWith("TITLE")) && !(tempNodeDeterminer[0].ChildNodes[i].Name.EndsWith("TOPIC")) && !(tempNodeDeterminer[0].ChildNodes[i].Name.StartsWith("BTN")) && !(tempNodeDeterminer[0].ChildNodes[i].Name.EndsWith("BTN")))
+                    if (!(matchingNodes[0].ChildNodes[i].Name.EndsWith("TITLE")) && !(matchingNodes[0].ChildNodes[i].Name.EndsWith("TOPIC")) && !(matchingNodes[0].ChildNodes[i].Name.StartsWith("BTN")) && !(matchingNodes[0].ChildNodes[i].Name.EndsWith("BTN")))
                     {
-                        tempArray[j] = tempNodeDeterminer[0].ChildNodes[i].Name;
+                        tempArray[j] = matchingNodes[0].ChildNodes[i].Name;
                         j++;
                     }
                 }
@@ -3543,26 +3543,26 @@ namespace xul_engine
                 // Reads controlsFile, which has every field in controls.lmx. Children that have
                 // children of their own, namely nested tree nodes, are left out along with TITLE
                 // and TOPIC names.
-                System.Xml.XmlNodeList tempNodeDeterminer = controlsFile.GetElementsByTagName(treeNode);
-                if (tempNodeDeterminer.Count == 0)
+                System.Xml.XmlNodeList matchingNodes = controlsFile.GetElementsByTagName(treeNode);
+                if (matchingNodes.Count == 0)
                 {
                     throw xul_engine.CCustomExceptionHandler.CreateException((uint)errorCodes.xulENGINE_TREENODE_NOT_FOUND, this.GetType().ToString(), "GetIDs", Environment.StackTrace);
                 }
-                for (int i = 0; i < tempNodeDeterminer[0].ChildNodes.Count; i++)
+                for (int i = 0; i < matchingNodes[0].ChildNodes.Count; i++)
                 {
-                    if (!(tempNodeDeterminer[0].ChildNodes[i].Name.EndsWith("TITLE")) && !(tempNodeDeterminer[0].ChildNodes[i].Name.EndsWith("TOPIC")) && !(tempNodeDeterminer[0].ChildNodes[i].HasChildNodes))
+                    if (!(matchingNodes[0].ChildNodes[i].Name.EndsWith("TITLE")) && !(matchingNodes[0].ChildNodes[i].Name.EndsWith("TOPIC")) && !(matchingNodes[0].ChildNodes[i].HasChildNodes))
                     {
                         j++;
                     }
                 }
                 string[] tempArray = new string[j];
                 j = 0;
-                for (int i = 0; i < tempNodeDeterminer[0].ChildNodes.Count; i++)
+                for (int i = 0; i < matchingNodes[0].ChildNodes.Count; i++)
                 {
 
-                    if (!(tempNodeDeterminer[0].ChildNodes[i].Name.EndsWith("TITLE")) && !(tempNodeDeterminer[0].ChildNodes[i].Name.EndsWith("TOPIC")) && !(tempNodeDeterminer[0].ChildNodes[i].HasChildNodes))
+                    if (!(matchingNodes[0].ChildNodes[i].Name.EndsWith("TITLE")) && !(matchingNodes[0].ChildNodes[i].Name.EndsWith("TOPIC")) && !(matchingNodes[0].ChildNodes[i].HasChildNodes))
                     {
-                        tempArray[j] = tempNodeDeterminer[0].ChildNodes[i].Name;
+                        tempArray[j] = matchingNodes[0].ChildNodes[i].Name;
                         j++;
 
                     }
@@ -3995,17 +3995,17 @@ namespace xul_engine
         //This method creates a Xml file which is used while searching the panel for controls.
         private void CreateSearchXML(string control, string text, string tag, string gridCtrlName)
         {
-            string temPreserve = text;
+            string textRegular = text;
             // The upper-cased copy is stored as the element's text and the original casing as
             // FIELD_NAME. A caller can match captions without regard to case and still show each
             // caption as written.
-            string tempText = text.ToUpper();
+            string textUpper = text.ToUpper();
 
-            temPreserve = temPreserve.Replace("<", "&lt;");
-            tempText = tempText.Replace("<", "&lt;");
+            textRegular = textRegular.Replace("<", "&lt;");
+            textUpper = textUpper.Replace("<", "&lt;");
 
-            temPreserve = temPreserve.Replace(">", "&gt;");
-            tempText = tempText.Replace(">", "&gt;");
+            textRegular = textRegular.Replace(">", "&gt;");
+            textUpper = textUpper.Replace(">", "&gt;");
 
             switch (control)
             {
@@ -4013,29 +4013,29 @@ namespace xul_engine
                     // Only doubled ampersands become &amp; here. A label shows "&&" as a single
                     // "&", so a caption "R&&D" is indexed as "R&amp;D", which reads back as "R&D"
                     // once parsed.
-                    temPreserve = temPreserve.Replace("&&", "&amp;");
-                    tempText = tempText.Replace("&&", "&amp;");
-                    this.SetSearchXMLAttributes(tempText, temPreserve, gridCtrlName);
+                    textRegular = textRegular.Replace("&&", "&amp;");
+                    textUpper = textUpper.Replace("&&", "&amp;");
+                    this.SetSearchXMLAttributes(textUpper, textRegular, gridCtrlName);
                     break;
 
                 // Button captions lose every ampersand, since those mark the mnemonic key. That
                 // also strips the ampersand from the &lt; and &gt; entities made just above, so
                 // the next four lines put them back. Example: "A<B" becomes "A&lt;B", then
                 // "Alt;B", then "A&lt;B" again.
-                case "Button": temPreserve = temPreserve.Replace("&", "");
-                    tempText = tempText.Replace("&", "");
-                    temPreserve = temPreserve.Replace("lt;", "&lt;");
-                    tempText = tempText.Replace("lt;", "&lt;");
-                    temPreserve = temPreserve.Replace("gt;", "&gt;");
-                    tempText = tempText.Replace("gt;", "&gt;");
-                    this.SetSearchXMLAttributes(tempText, temPreserve, gridCtrlName);
+                case "Button": textRegular = textRegular.Replace("&", "");
+                    textUpper = textUpper.Replace("&", "");
+                    textRegular = textRegular.Replace("lt;", "&lt;");
+                    textUpper = textUpper.Replace("lt;", "&lt;");
+                    textRegular = textRegular.Replace("gt;", "&gt;");
+                    textUpper = textUpper.Replace("gt;", "&gt;");
+                    this.SetSearchXMLAttributes(textUpper, textRegular, gridCtrlName);
                     break;
 
                 // The upper-cased text holds no lower-case "lt;" or "gt;" but those of the
                 // entities made above, so only the other ampersands are escaped.
-                default: temPreserve = temPreserve.Replace("&", "&amp;");
-                    tempText = tempText.Replace("&", "&amp;").Replace("&amp;lt;", "&lt;").Replace("&amp;gt;", "&gt;");
-                    this.SetSearchXMLAttributes(tempText, temPreserve, gridCtrlName);
+                default: textRegular = textRegular.Replace("&", "&amp;");
+                    textUpper = textUpper.Replace("&", "&amp;").Replace("&amp;lt;", "&lt;").Replace("&amp;gt;", "&gt;");
+                    this.SetSearchXMLAttributes(textUpper, textRegular, gridCtrlName);
                     break;
             }
 
@@ -4052,7 +4052,7 @@ namespace xul_engine
                 element.InnerXml = textUpper;
                 element.SetAttribute("PARENT_NODE", this.parentNode);
                 element.SetAttribute("TREE_NODE", this.treeName);
-                element.SetAttribute("TREE_NODE_STRING", this.resouceManager.GetString(this.treeName));
+                element.SetAttribute("TREE_NODE_STRING", this.resourceManager.GetString(this.treeName));
                 // The FIELD_ID written here is the tag field, not a parameter. Every caller sets
                 // tag before calling. For labels tag already carries the LBL_ prefix, and that is
                 // the name RemoveSearchXmlElement later matches against control names.
@@ -4072,7 +4072,7 @@ namespace xul_engine
                 element.InnerXml = textUpper;
                 element.SetAttribute("PARENT_NODE", this.parentNode);
                 element.SetAttribute("TREE_NODE", this.treeName);
-                element.SetAttribute("TREE_NODE_STRING", this.resouceManager.GetString(this.treeName));
+                element.SetAttribute("TREE_NODE_STRING", this.resourceManager.GetString(this.treeName));
                 element.SetAttribute("FIELD_ID", this.tag);
                 element.SetAttribute("FIELD_NAME", textRegular);
                 // Grid columns also record the grid they belong to. At this point gridName holds
@@ -4083,23 +4083,23 @@ namespace xul_engine
             }
         }
 
-        private void RemoveSearchXmlElement(string SearchXmlName)
+        private void RemoveSearchXmlElement(string fieldId)
         {
-            XmlNode SearchXml = null;
+            XmlNode entry = null;
             // Only the first entry with a matching FIELD_ID is removed. If the same field was
             // indexed twice, the other entries stay in the index. A name with no entry at all is
             // ignored without error.
             foreach (XmlNode candidate in searchXMLDoc.DocumentElement.ChildNodes[0].SelectNodes("SEARCH_XML"))
             {
-                if (candidate.Attributes["FIELD_ID"] != null && candidate.Attributes["FIELD_ID"].Value == SearchXmlName)
+                if (candidate.Attributes["FIELD_ID"] != null && candidate.Attributes["FIELD_ID"].Value == fieldId)
                 {
-                    SearchXml = candidate;
+                    entry = candidate;
                     break;
                 }
             }
-            if (SearchXml != null)
+            if (entry != null)
             {
-                searchXMLDoc.DocumentElement.ChildNodes[0].RemoveChild(SearchXml);            
+                searchXMLDoc.DocumentElement.ChildNodes[0].RemoveChild(entry);            
             }
         }
 
