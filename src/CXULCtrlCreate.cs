@@ -119,10 +119,7 @@ namespace xul_engine
 
                     // The title spans the full width of the host panel at the time of creation,
                     // scaled for resolution, with a fixed base height of 30.
-                    int width1 = common.DPI.DPISize(lbl, panel.Width, false);
-                    int height1 = common.DPI.DPISize(lbl, 30, true);
-
-                    lbl.Size = new Size(width1, height1);
+                    lbl.Size = new Size(common.DPI.DPISize(lbl, panel.Width, false), common.DPI.DPISize(lbl, 30, true));
 
                     if (textAlign.Equals("LEFT"))
                     {
@@ -516,7 +513,7 @@ namespace xul_engine
                 if (label.Equals("Y"))
                 {
                     Label lblRight = new Label();
-                    if (null == label)
+                    if (null == lblRight)
                     {                        
                         throw CCustomExceptionHandler.CreateException(0x00000806, GetType().ToString(), "CreateEditBox",
                             System.Environment.StackTrace);                        
@@ -623,7 +620,7 @@ namespace xul_engine
                 if (label.Equals("Y"))
                 {
                     Label lblRight = new Label();
-                    if (null == label)
+                    if (null == lblRight)
                     {                        
                         throw CCustomExceptionHandler.CreateException(0x00000806, GetType().ToString(), "CreateSpinEdit",
                             System.Environment.StackTrace);                        
@@ -727,7 +724,7 @@ namespace xul_engine
                 if (label.Equals("Y"))
                 {
                     Label lblRight = new Label();
-                    if (null == label)
+                    if (null == lblRight)
                     {                        
                         throw CCustomExceptionHandler.CreateException(0x00000806, GetType().ToString(),"CreateFreqEditBox", 
                             System.Environment.StackTrace);                        
@@ -780,45 +777,45 @@ namespace xul_engine
         {
             try
             {                
-                CustomListBox.CCustomListBox iplistBox = new CustomListBox.CCustomListBox();
-                if (null == iplistBox)
+                CustomListBox.CCustomListBox listBox = new CustomListBox.CCustomListBox();
+                if (null == listBox)
                 {                    
                     throw CCustomExceptionHandler.CreateException(0x00000809, GetType().ToString(), "CreateListBox",
                         System.Environment.StackTrace);                    
                 }
                 
-                SetFont(iplistBox);                
-                iplistBox.Name = fieldId;                
-                iplistBox.TabIndex = tab;
+                SetFont(listBox);                
+                listBox.Name = fieldId;                
+                listBox.TabIndex = tab;
 
 
                 if (width != 0)
                 {                    
-                    iplistBox.Width = common.DPI.DPISize(iplistBox, width, true);
+                    listBox.Width = common.DPI.DPISize(listBox, width, true);
                 }
                 if (height != 0)
                 {                    
-                    iplistBox.Height = common.DPI.DPISize(iplistBox, height, false);
+                    listBox.Height = common.DPI.DPISize(listBox, height, false);
                 }
                 if (spacer != 0)
                 {
-                    spacer = common.DPI.DPISize(iplistBox, spacer, false);                    
-                    iplistBox.Location = new Point(spacer, 0);
+                    spacer = common.DPI.DPISize(listBox, spacer, false);                    
+                    listBox.Location = new Point(spacer, 0);
                 }
 
                 if (isMultipleSelect)
                 {
-                    iplistBox.SelectionMode = SelectionMode.MultiExtended;                    
+                    listBox.SelectionMode = SelectionMode.MultiExtended;                    
                 }
                 else
                 {
-                    iplistBox.SelectionMode = SelectionMode.One;                    
+                    listBox.SelectionMode = SelectionMode.One;                    
                 }
 
                 if (label.Equals("Y"))
                 {
                     Label lblListBox = new Label();
-                    if (null == label)
+                    if (null == lblListBox)
                     {                     
                         throw CCustomExceptionHandler.CreateException(0x00000806, GetType().ToString(), "CreateListBox",
                             System.Environment.StackTrace);                        
@@ -842,11 +839,11 @@ namespace xul_engine
                     lblListBox.Height = common.DPI.DPISize(lblListBox, labelHeight, true);                    
                     lblListBox.Width = common.DPI.DPISize(lblListBox, labelWidth, false);
 
-                    list.Add(new CLabelControlContainer(lblListBox, iplistBox));
+                    list.Add(new CLabelControlContainer(lblListBox, listBox));
                 }
                 else
                 {
-                    list.Add(new CCtrlContainer(iplistBox));
+                    list.Add(new CCtrlContainer(listBox));
                 }
             }
             catch (CCustomException ex1)
@@ -872,41 +869,41 @@ namespace xul_engine
         {
             try
             {
-                CheckBox iplistBox = new CheckBox();
-                if (null == iplistBox)
+                CheckBox checkBox = new CheckBox();
+                if (null == checkBox)
                 {                    
                     throw CCustomExceptionHandler.CreateException(0x0000080C, GetType().ToString(), "CreateCheckBox",
                         System.Environment.StackTrace);                    
                 }
                 
-                iplistBox.Name = fieldId;                
-                iplistBox.TabIndex = tab;
-                SetFont(iplistBox);
-                iplistBox.TextAlign = ContentAlignment.MiddleCenter;
-                iplistBox.CheckAlign = ContentAlignment.MiddleCenter;
+                checkBox.Name = fieldId;                
+                checkBox.TabIndex = tab;
+                SetFont(checkBox);
+                checkBox.TextAlign = ContentAlignment.MiddleCenter;
+                checkBox.CheckAlign = ContentAlignment.MiddleCenter;
                 // Six figure-space characters give the check box a fixed-width blank caption.
                 // Because both text and check mark are centred, the mark sits in the middle of the
                 // control, and the visible caption comes only from the paired label.
-                iplistBox.Text = "\u2007"+"\u2007"+"\u2007"+"\u2007"+"\u2007"+"\u2007";
+                checkBox.Text = "\u2007"+"\u2007"+"\u2007"+"\u2007"+"\u2007"+"\u2007";
 
                 if (width != 0)
                 {                    
-                    iplistBox.Width = common.DPI.DPISize(iplistBox, width, true);
+                    checkBox.Width = common.DPI.DPISize(checkBox, width, true);
                 }
                 if (height != 0)
                 {                    
-                    iplistBox.Height = common.DPI.DPISize(iplistBox, height, false);
+                    checkBox.Height = common.DPI.DPISize(checkBox, height, false);
                 }                
                 if (spacer != 0)
                 {                    
-                    spacer = common.DPI.DPISize(iplistBox, spacer, false);                    
-                    iplistBox.Location = new Point(spacer, 0);
+                    spacer = common.DPI.DPISize(checkBox, spacer, false);                    
+                    checkBox.Location = new Point(spacer, 0);
                 }
 
                 if (label.Equals("Y"))
                 {
                     Label lblLeft = new Label();
-                    if (null == label)
+                    if (null == lblLeft)
                     {                        
                         throw CCustomExceptionHandler.CreateException(0x00000806, GetType().ToString(), "CreateCheckBox",
                             System.Environment.StackTrace);                        
@@ -930,11 +927,11 @@ namespace xul_engine
                     lblLeft.Height = common.DPI.DPISize(lblLeft, labelHeight, true);                    
                     lblLeft.Width = common.DPI.DPISize(lblLeft, labelWidth, false);
 
-                    list.Add(new CLabelControlContainer(lblLeft, iplistBox));
+                    list.Add(new CLabelControlContainer(lblLeft, checkBox));
                 }
                 else
                 {
-                    list.Add(new CCtrlContainer(iplistBox));
+                    list.Add(new CCtrlContainer(checkBox));
                 }
             }
             catch (CCustomException ex1)
@@ -992,7 +989,7 @@ namespace xul_engine
                 if (label.Equals("Y"))
                 {
                     Label lblLeft = new Label();
-                    if (null == label)
+                    if (null == lblLeft)
                     {                       
                         throw CCustomExceptionHandler.CreateException(0x00000806, GetType().ToString(), "CreateDropList",
                             System.Environment.StackTrace);                        
@@ -1078,7 +1075,7 @@ namespace xul_engine
                 if (label.Equals("Y"))
                 {
                     Label lblLeft = new Label();
-                    if (null == label)
+                    if (null == lblLeft)
                     {                        
                         throw CCustomExceptionHandler.CreateException(0x00000806, GetType().ToString(), "CreateIPAddress",
                             System.Environment.StackTrace);
@@ -1183,7 +1180,7 @@ namespace xul_engine
                 if (label.Equals("Y"))
                 {
                     Label lblTop = new Label();
-                    if (null == label)
+                    if (null == lblTop)
                     {                       
                         throw CCustomExceptionHandler.CreateException(0x00000806, GetType().ToString(), 
                             "CreateDataGrid", System.Environment.StackTrace);
@@ -1242,44 +1239,44 @@ namespace xul_engine
         {
             try
             {
-                PictureBox picAF = new PictureBox();
-                picAF.Name = fieldId;
+                PictureBox pictureBox = new PictureBox();
+                pictureBox.Name = fieldId;
                 // Exactly one image source is used, chosen by which of tagName and fileName is
                 // empty. A file name alone loads from disk, a tag alone loads the resource with
                 // that name, and both empty loads the resource named by fieldId. When both are
                 // set, no branch runs and Image stays null.
                 if (tagName.Equals(String.Empty) && (!fileName.Equals(String.Empty)))
                 {
-                    picAF.Image = new Bitmap(Path.GetFullPath(fileName));
+                    pictureBox.Image = new Bitmap(Path.GetFullPath(fileName));
                 }
 
                 else if((!tagName.Equals(String.Empty)) && fileName.Equals(String.Empty))
                 {
-                    picAF.Image = (Bitmap)resourceManager.GetObject(tagName);
+                    pictureBox.Image = (Bitmap)resourceManager.GetObject(tagName);
                 }
                 else if ((tagName.Equals(String.Empty)) && fileName.Equals(String.Empty))
                 {
-                    picAF.Image = (Bitmap)resourceManager.GetObject(fieldId);
+                    pictureBox.Image = (Bitmap)resourceManager.GetObject(fieldId);
                 }
 
                 // Scales the image's own pixel size by the screen resolution. Width and height are
                 // scaled separately, so a non-uniform factor changes the aspect ratio.
-                int modWidth = common.DPI.DPISize(picAF,picAF.Image.Width, false) ;
-                int modHeight = common.DPI.DPISize(picAF,picAF.Image.Height, true);
+                int modWidth = common.DPI.DPISize(pictureBox,pictureBox.Image.Width, false) ;
+                int modHeight = common.DPI.DPISize(pictureBox,pictureBox.Image.Height, true);
                 // Only enlarges. When the scaled size is not larger in either dimension, the image
                 // keeps its loaded size.
-                if (modWidth > picAF.Image.Width || modHeight > picAF.Image.Height)
+                if (modWidth > pictureBox.Image.Width || modHeight > pictureBox.Image.Height)
                 {
-                    Image disposeImage = picAF.Image;
+                    Image disposeImage = pictureBox.Image;
                     // A new bitmap is drawn from the old one at the scaled size. The old image is
                     // still referenced through disposeImage and is not released here.
-                    picAF.Image = new Bitmap(disposeImage, new Size(modWidth, modHeight));
+                    pictureBox.Image = new Bitmap(disposeImage, new Size(modWidth, modHeight));
                 }
 
                 // The box takes the final image size, so a picture is never stretched or cropped
                 // by the PictureBox itself.
-                picAF.Size = picAF.Image.Size;                
-                list.Add(new CCtrlContainer(picAF));
+                pictureBox.Size = pictureBox.Image.Size;                
+                list.Add(new CCtrlContainer(pictureBox));
             }
             catch (CCustomException ex1)
             {
@@ -1342,7 +1339,7 @@ namespace xul_engine
                 if (label.Equals("Y"))
                 {
                     Label lblRight = new Label();
-                    if (null == label)
+                    if (null == lblRight)
                     {                        
                         throw CCustomExceptionHandler.CreateException(0x00000806, GetType().ToString(), "CreateIPAddress",
                             System.Environment.StackTrace);
