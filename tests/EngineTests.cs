@@ -43,7 +43,7 @@ public class EngineTests
             + string.Join("\n", body) + "\n</" + box + ">\n";
     }
 
-    static string C(string id, string kind, string attributes = "HEADER='NONE' APPLICABLE='ALWAYS' TYPE='STRING'")
+    static string ControlElement(string id, string kind, string attributes = "HEADER='NONE' APPLICABLE='ALWAYS' TYPE='STRING'")
     {
         return "<CONTROL FIELD_ID='" + id + "' LABEL='N' SRC='RSC' " + attributes + ">" + kind + "</CONTROL>";
     }
@@ -124,7 +124,7 @@ public class EngineTests
         // The image of a SRC="CP" picture is the resource that the controller names.
         Assert.Equal(new Size(64, 32), ((PictureBox)Find(Paint(engine, "ANLGCONV_INPUT"), "INPUT_DIAGRAM_ICON")).Image.Size);
         // A title shows its caption.
-        string titled = Layout(Node("DEVICE", "", "XULVBOX", C("DEVICE_INFO", "Label", "HEADER='TITLE' APPLICABLE='ALWAYS'"), C("DEVICE_NAME", "EditBox")) + "</DEVICE>", "DEVICE_NAME");
+        string titled = Layout(Node("DEVICE", "", "XULVBOX", ControlElement("DEVICE_INFO", "Label", "HEADER='TITLE' APPLICABLE='ALWAYS'"), ControlElement("DEVICE_NAME", "EditBox")) + "</DEVICE>", "DEVICE_NAME");
         Assert.Equal("Settings of the device", Find(Paint(Build(titled), "DEVICE"), "LBL_DEVICE_INFO").Text);
     }
 
@@ -229,7 +229,7 @@ public class EngineTests
     {
         Assert.Equal((uint)errorCodes.xulENGINE_CONTROL_FILE_NOT_FOUND, Code(() => Build(Install, "Basic_View", "missing.lmx")));
         Assert.Equal((uint)errorCodes.xulENGINE_CUSTOM_FILE_NOT_FOUND, Code(() => Build(Install, "My_View", "missing.lmx")));
-        string newer = Layout(Node("DEVICE", "", "XULVBOX", C("DEVICE_NAME", "EditBox")) + "</DEVICE>", "DEVICE_NAME");
+        string newer = Layout(Node("DEVICE", "", "XULVBOX", ControlElement("DEVICE_NAME", "EditBox")) + "</DEVICE>", "DEVICE_NAME");
         File.WriteAllText(Path.Combine(newer, "basic_view.lmx"), "<VIEW TEMPLATEVERSION='2'><DEVICE_NAME/></VIEW>");
         Assert.Equal((uint)errorCodes.xulENGINE_VIEW_INVALID, Code(() => Build(newer)));
     }
@@ -238,20 +238,20 @@ public class EngineTests
     public void MalformedLayoutsAreRefused()
     {
         Func<string, string, uint> codeOf = (control, shown) => Code(() => Build(Layout(Node("DEVICE", "", "XULVBOX", control) + "</DEVICE>", shown)));
-        Assert.Equal((uint)errorCodes.xulENGINE_RESOURCETEXT_NOT_FOUND, codeOf(C("UNKNOWN_FIELD", "EditBox"), "UNKNOWN_FIELD"));
-        Assert.Equal((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, codeOf(C("DEVICE_NAME", "EditBox", "HEADER='NONE' APPLICABLE='ALWAYS' TYPE='FLOAT'"), "DEVICE_NAME"));
-        Assert.Equal((uint)errorCodes.xulENGINE_XML_CONTROL_CREATION_FAILED, codeOf(C("DEVICE_NAME", "Dial"), "DEVICE_NAME"));
+        Assert.Equal((uint)errorCodes.xulENGINE_RESOURCETEXT_NOT_FOUND, codeOf(ControlElement("UNKNOWN_FIELD", "EditBox"), "UNKNOWN_FIELD"));
+        Assert.Equal((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, codeOf(ControlElement("DEVICE_NAME", "EditBox", "HEADER='NONE' APPLICABLE='ALWAYS' TYPE='FLOAT'"), "DEVICE_NAME"));
+        Assert.Equal((uint)errorCodes.xulENGINE_XML_CONTROL_CREATION_FAILED, codeOf(ControlElement("DEVICE_NAME", "Dial"), "DEVICE_NAME"));
         // An unknown edit box TYPE fails with the control factory's own code.
-        Assert.Equal(0x817u, codeOf(C("DEVICE_NAME", "EditBox", "HEADER='NONE' APPLICABLE='ALWAYS' TYPE='COLOR'"), "DEVICE_NAME"));
+        Assert.Equal(0x817u, codeOf(ControlElement("DEVICE_NAME", "EditBox", "HEADER='NONE' APPLICABLE='ALWAYS' TYPE='COLOR'"), "DEVICE_NAME"));
 
-        string noParent = Layout("<DEVICE LAYOUT='XULVBOX' TREE_NODE='Y'>\n<XULVBOX BORDER='NONE'>\n" + C("DEVICE_NAME", "EditBox") + "\n</XULVBOX>\n</DEVICE>", "DEVICE_NAME");
+        string noParent = Layout("<DEVICE LAYOUT='XULVBOX' TREE_NODE='Y'>\n<XULVBOX BORDER='NONE'>\n" + ControlElement("DEVICE_NAME", "EditBox") + "\n</XULVBOX>\n</DEVICE>", "DEVICE_NAME");
         Assert.Equal((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, Code(() => Build(noParent)));
         string noNodeTypes = Layout("", "DEVICE_NAME");
         File.WriteAllText(Path.Combine(noNodeTypes, "controls.lmx"), "<CONTROLS TEMPLATEVERSION='1'>\n<NODES>\n</NODES>\n</CONTROLS>");
         Assert.Equal((uint)errorCodes.xulENGINE_XML_PROCESSING_FAILED, Code(() => Build(noNodeTypes)));
 
         // A CP field needs the controller, which the three-argument constructor does not take.
-        string cp = Layout(Node("ANLGCONV_INPUT", "", "XULVBOX", C("INPUT_GAIN", "EditBox", "HEADER='NONE' APPLICABLE='CP' TYPE='INT'")) + "</ANLGCONV_INPUT>", "INPUT_GAIN");
+        string cp = Layout(Node("ANLGCONV_INPUT", "", "XULVBOX", ControlElement("INPUT_GAIN", "EditBox", "HEADER='NONE' APPLICABLE='CP' TYPE='INT'")) + "</ANLGCONV_INPUT>", "INPUT_GAIN");
         resource_handler.CResourceHandler resources = new resource_handler.CResourceHandler(Path.Combine(Install, "resources.resx"));
         Assert.Equal((uint)errorCodes.xulENGINE_AVAILABILITY_NOT_FOUND,
             Code(() => new CMainXULEngine(cp, "", "").XULEngineInit("Basic_View", Path.Combine(cp, "basic_view.lmx"), resources, 0)));
@@ -260,17 +260,17 @@ public class EngineTests
     [Fact]
     public void BoxesNestInEachOtherAndRowsGoOn()
     {
-        string grid = string.Join("\n", "<XULGRID>", C("CHANNEL_GRID", "Grid", "HEADER='GRID' APPLICABLE='ALWAYS' TYPE='STRING'"), C("CH_NAME", "EditBox"),
-            C("CH_ACTIVE", "CheckBox", "HEADER='NONE' APPLICABLE='NEVER' TYPE='STRING'"), C("CH_POWER", "SpinEdit"), "</XULGRID>");
+        string grid = string.Join("\n", "<XULGRID>", ControlElement("CHANNEL_GRID", "Grid", "HEADER='GRID' APPLICABLE='ALWAYS' TYPE='STRING'"), ControlElement("CH_NAME", "EditBox"),
+            ControlElement("CH_ACTIVE", "CheckBox", "HEADER='NONE' APPLICABLE='NEVER' TYPE='STRING'"), ControlElement("CH_POWER", "SpinEdit"), "</XULGRID>");
         string install = Layout(Node("DEVICE", "", "XULVBOX",
-            C("DEVICE_NAME", "EditBox"),
-            "<XULVBOX>", C("PORT", "EditBox"), "</XULVBOX>",
-            "<XULVBOX OFFSET='300'>", C("CHANNEL", "EditBox"), "</XULVBOX>",
-            "<XULHBOX>", grid, "<GROUPBOX>", C("ENABLED", "CheckBox"), "</GROUPBOX>", C("APPLY_BTN", "Button"), "</XULHBOX>",
-            "<XULVBOX>", C("MODES", "ListBox"), "</XULVBOX>",
-            "<XULGRID>", C("EVENT_LOG", "Grid", "HEADER='GRID' APPLICABLE='ALWAYS' TYPE='STRING'"), C("CH_BAND", "DropList"), "</XULGRID>",
-            "<XULVBOX>", C("VOLUME", "EditBox"), "</XULVBOX>",
-            C("BAND", "DropList")) + "</DEVICE>",
+            ControlElement("DEVICE_NAME", "EditBox"),
+            "<XULVBOX>", ControlElement("PORT", "EditBox"), "</XULVBOX>",
+            "<XULVBOX OFFSET='300'>", ControlElement("CHANNEL", "EditBox"), "</XULVBOX>",
+            "<XULHBOX>", grid, "<GROUPBOX>", ControlElement("ENABLED", "CheckBox"), "</GROUPBOX>", ControlElement("APPLY_BTN", "Button"), "</XULHBOX>",
+            "<XULVBOX>", ControlElement("MODES", "ListBox"), "</XULVBOX>",
+            "<XULGRID>", ControlElement("EVENT_LOG", "Grid", "HEADER='GRID' APPLICABLE='ALWAYS' TYPE='STRING'"), ControlElement("CH_BAND", "DropList"), "</XULGRID>",
+            "<XULVBOX>", ControlElement("VOLUME", "EditBox"), "</XULVBOX>",
+            ControlElement("BAND", "DropList")) + "</DEVICE>",
             "DEVICE_NAME PORT CHANNEL CH_NAME CH_ACTIVE CH_POWER ENABLED APPLY_BTN MODES CH_BAND VOLUME BAND");
         CMainXULEngine engine = Build(install);
         Panel root = Paint(engine, "DEVICE");
@@ -291,9 +291,9 @@ public class EngineTests
     [Fact]
     public void NodesShowingOnlyAHeadingAreDropped()
     {
-        string install = Layout(Node("DEVICE", "", "XULVBOX", C("DEVICE_NAME", "EditBox"))
-            + Node("NETWORK", "DEVICE", "XULHBOX", C("NETWORK_TOPIC", "Label", "HEADER='TOPIC' APPLICABLE='ALWAYS'"), C("PORT", "EditBox")) + "</NETWORK>"
-            + Node("SERVICE", "DEVICE", "XULVBOX", C("SERVICE_TOPIC", "Label", "HEADER='TOPIC' APPLICABLE='ALWAYS'"), C("SERVICE_CODE", "EditBox")) + "</SERVICE>"
+        string install = Layout(Node("DEVICE", "", "XULVBOX", ControlElement("DEVICE_NAME", "EditBox"))
+            + Node("NETWORK", "DEVICE", "XULHBOX", ControlElement("NETWORK_TOPIC", "Label", "HEADER='TOPIC' APPLICABLE='ALWAYS'"), ControlElement("PORT", "EditBox")) + "</NETWORK>"
+            + Node("SERVICE", "DEVICE", "XULVBOX", ControlElement("SERVICE_TOPIC", "Label", "HEADER='TOPIC' APPLICABLE='ALWAYS'"), ControlElement("SERVICE_CODE", "EditBox")) + "</SERVICE>"
             + "</DEVICE>", "DEVICE_NAME");
         CMainXULEngine engine = Build(install);
         bool networkValid = true, serviceValid = true;
@@ -310,10 +310,10 @@ public class EngineTests
     public void EditBoxesFollowReadOnlyAndKeepTheirTypeUnderCP()
     {
         string install = Layout(Node("ANLGCONV_INPUT", "", "XULVBOX",
-            C("DEVICE_NAME", "EditBox", "HEADER='NONE' APPLICABLE='ALWAYS' TYPE='STRING' READONLY='Y'"),
-            C("PORT", "EditBox", "HEADER='NONE' APPLICABLE='ALWAYS' TYPE='STRING' EDITABLE='Y'"),
-            C("INPUT_GAIN", "EditBox", "HEADER='NONE' APPLICABLE='CP' TYPE='INT'"),
-            C("INPUT_FILTER", "EditBox", "HEADER='NONE' APPLICABLE='CP' TYPE='INT'")) + "</ANLGCONV_INPUT>",
+            ControlElement("DEVICE_NAME", "EditBox", "HEADER='NONE' APPLICABLE='ALWAYS' TYPE='STRING' READONLY='Y'"),
+            ControlElement("PORT", "EditBox", "HEADER='NONE' APPLICABLE='ALWAYS' TYPE='STRING' EDITABLE='Y'"),
+            ControlElement("INPUT_GAIN", "EditBox", "HEADER='NONE' APPLICABLE='CP' TYPE='INT'"),
+            ControlElement("INPUT_FILTER", "EditBox", "HEADER='NONE' APPLICABLE='CP' TYPE='INT'")) + "</ANLGCONV_INPUT>",
             "DEVICE_NAME PORT INPUT_GAIN INPUT_FILTER");
         Panel panel = Paint(Build(install), "ANLGCONV_INPUT");
         Assert.True(((TextBox)Find(panel, "DEVICE_NAME")).ReadOnly);
@@ -335,7 +335,7 @@ public class EngineTests
         Assert.Equal("Port", port.GetAttribute("FIELD_NAME"));
         Assert.Null(search.SelectSingleNode("//SEARCH_XML[@FIELD_ID='SERIAL_NUMBER']"));
         // A caption with an ampersand is indexed as written.
-        Build(Layout(Node("DEVICE", "", "XULVBOX", C("APPLY_BTN", "EditBox")) + "</DEVICE>", "APPLY_BTN")).GetCurrentViewControlXML(ref index);
+        Build(Layout(Node("DEVICE", "", "XULVBOX", ControlElement("APPLY_BTN", "EditBox")) + "</DEVICE>", "APPLY_BTN")).GetCurrentViewControlXML(ref index);
         search.LoadXml(index);
         Assert.Equal("&APPLY", search.SelectSingleNode("//SEARCH_XML[@FIELD_ID='APPLY_BTN']").InnerText);
     }
